@@ -1,0 +1,31 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class DeactivateGO_OnClick : MonoBehaviour {
+	
+	Button boton;
+	
+	public GameObject thisGameObject;
+	
+	void Awake () {
+		boton = GetComponent<Button>();
+	}
+	void OnEnable(){
+		if ( boton!=null ){
+			boton.onClick.AddListener (OnClick);
+		}
+	}
+	
+	void OnDisable () {
+		if ( boton != null) {
+			// Clears every runtime listener on the button, not only OnClick.
+			boton.onClick.RemoveAllListeners ();
+		}
+	}
+		
+	
+	void OnClick(){
+		thisGameObject.SetActive (false);
+	}
+	
+}

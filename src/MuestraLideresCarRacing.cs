@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class MuestraLideresCarRacing : MonoBehaviour {
+
+    void OnPress(bool presionado) {
+        if (presionado) {
+            // The ID has to be replaced by the real leaderboard ID from the Play Console.
+            Q.gpg.MostrarMarcadorGPG("LEADERBOARD_ID_PLACEHOLDER");
+            Debug.Log("Mostraria Marcador");
+        }
+    }
+}

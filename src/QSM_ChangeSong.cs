@@ -1,0 +1,29 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class QSM_ChangeSong : MonoBehaviour {
+	Button boton;
+
+	void Awake(){
+		boton = GetComponent<Button> ();
+	}
+
+	//Suscribe a los eventos
+	void OnEnable () {
+		if (boton != null) {
+			boton.onClick.AddListener (OnClick);
+		}
+	}
+
+	//Desuscribe a los eventos
+	void OnDisable () {
+		if (boton != null) {
+			// This removes every listener on the button, not only OnClick.
+			boton.onClick.RemoveAllListeners ();
+		}
+	}
+
+	void OnClick () {
+		QSM.ChangeSong ();
+	}
+}
