@@ -1,0 +1,160 @@
+// Stand-in for Unity's 2D physics, plain: bodies move under gravity and each frame the world
+// rectangles of active colliders are compared where one of the pair has a Rigidbody2D. An overlap
+// that begins or ends sends OnCollisionEnter2D/Exit2D, or OnTriggerEnter2D/Exit2D where one is a
+// trigger, to both objects. There is no collision response. Also the 3D Collider and BoxCollider
+// that the NGUI buttons carry.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Rigidbody2D : Component
+    {
+        public bool isKinematic;
+        public float gravityScale = 1f, angularVelocity;
+        public Vector2 velocity;
+    }
+
+    public class Collider2D : Component
+    {
+        public bool isTrigger;
+        public bool enabled = true;
+        public Vector2 offset;
+        public Rigidbody2D attachedRigidbody => gameObject.GetComponentInParent<Rigidbody2D>();
+        internal virtual Vector2 Tamano => Vector2.zero;
+        /// <summary>The world rectangle: centre and half size, axis-aligned.</summary>
+        internal (Vector2 min, Vector2 max) Caja
+        {
+            get
+            {
+                Vector3 c = transform.TransformPoint(offset), s = transform.lossyScale;
+                var m = new Vector2(Math.Abs(Tamano.x * s.x) / 2, Math.Abs(Tamano.y * s.y) / 2);
+                return (new Vector2(c.x - m.x, c.y - m.y), new Vector2(c.x + m.x, c.y + m.y));
+            }
+        }
+    }
+
+    public class BoxCollider2D : Collider2D
+    {
+        public Vector2 size = new Vector2(1, 1);
+        internal override Vector2 Tamano => size;
+    }
+
+    public struct ContactPoint2D
+    {
+        public Vector2 point;
+    }
+
+    public class Collision2D
+    {
+        internal Collider2D otro;
+        internal Vector2 punto;
+        public Collider2D collider => otro;
+        public GameObject gameObject => otro.gameObject;
+        public Transform transform => otro.transform;
+        public Rigidbody2D rigidbody => otro.attachedRigidbody;
+        public int GetContacts(ContactPoint2D[] contactos)
+        {
+            if (contactos.Length == 0) return 0;
+            contactos[0].point = punto;
+            return 1;
+        }
+    }
+
+    public struct RaycastHit2D
+    {
+        public Collider2D collider;
+        public Vector2 point;
+        public float distance;
+        public Transform transform => collider?.transform;
+    }
+
+    public static class Physics2D
+    {
+        public static Vector2 gravity = new Vector2(0, -9.81f);
+        static HashSet<(Collider2D, Collider2D)> tocando = new HashSet<(Collider2D, Collider2D)>();
+        internal static void Reinicia() => tocando = new HashSet<(Collider2D, Collider2D)>();
+        internal static void Cambio() { }
+
+        static List<Collider2D> Activos() => Host.Objetos.Where(g => g.activeInHierarchy)
+            .SelectMany(g => g.componentes.OfType<Collider2D>()).Where(c => c.enabled && !c.destruido).ToList();
+
+        static bool Solapan(Collider2D a, Collider2D b)
+        {
+            var (amin, amax) = a.Caja; var (bmin, bmax) = b.Caja;
+            return amin.x < bmax.x && bmin.x < amax.x && amin.y < bmax.y && bmin.y < amax.y;
+        }
+
+        internal static void Paso(float dt)
+        {
+            foreach (Rigidbody2D rb in Host.Objetos.Where(g => g.activeInHierarchy).SelectMany(g => g.componentes.OfType<Rigidbody2D>()).ToList())
+            {
+                if (rb.isKinematic) continue;
+                rb.velocity = rb.velocity + gravity * (rb.gravityScale * dt);
+                rb.transform.position = rb.transform.position + (Vector3)(rb.velocity * dt);
+                if (rb.angularVelocity != 0) rb.transform.Rotate(0, 0, rb.angularVelocity * dt);
+            }
+
+            List<Collider2D> activos = Activos();
+            var ahora = new HashSet<(Collider2D, Collider2D)>();
+            for (int i = 0; i < activos.Count; i++)
+                for (int j = i + 1; j < activos.Count; j++)
+                {
+                    Collider2D a = activos[i], b = activos[j];
+                    Rigidbody2D ra = a.attachedRigidbody, rbb = b.attachedRigidbody;
+                    if ((ra == null && rbb == null) || (ra != null && ra == rbb)) continue;
+                    if (Solapan(a, b)) ahora.Add((a, b));
+                }
+            foreach (var par in tocando.Where(p => !ahora.Contains(p)).ToList()) Avisa(par, "Exit");
+            foreach (var par in ahora.Where(p => !tocando.Contains(p)).ToList()) Avisa(par, "Enter");
+            tocando = ahora;
+        }
+
+        static void Avisa((Collider2D a, Collider2D b) par, string cuando)
+        {
+            bool disparador = par.a.isTrigger || par.b.isTrigger;
+            var (amin, amax) = par.a.Caja; var (bmin, bmax) = par.b.Caja;
+            var punto = new Vector2((Math.Max(amin.x, bmin.x) + Math.Min(amax.x, bmax.x)) / 2, (Math.Max(amin.y, bmin.y) + Math.Min(amax.y, bmax.y)) / 2);
+            foreach (var (yo, otro) in new[] { (par.a, par.b), (par.b, par.a) })
+            {
+                if (!yo.gameObject.activeInHierarchy) continue;
+                if (disparador) yo.gameObject.SendMessage("OnTrigger" + cuando + "2D", otro);
+                else yo.gameObject.SendMessage("OnCollision" + cuando + "2D", new Collision2D { otro = otro, punto = punto });
+            }
+        }
+
+        /// <summary>Crosses the ray with the colliders' rectangles; the nearest hit first.</summary>
+        public static RaycastHit2D[] RaycastAll(Vector2 origen, Vector2 direccion, float distancia = float.PositiveInfinity)
+        {
+            var hits = new List<RaycastHit2D>();
+            foreach (Collider2D c in Activos())
+            {
+                var (min, max) = c.Caja;
+                float t0 = 0, t1 = distancia;
+                if (!Corta(origen.x, direccion.x, min.x, max.x, ref t0, ref t1) || !Corta(origen.y, direccion.y, min.y, max.y, ref t0, ref t1)) continue;
+                hits.Add(new RaycastHit2D { collider = c, distance = t0, point = origen + direccion * t0 });
+            }
+            return hits.OrderBy(h => h.distance).ToArray();
+        }
+
+        static bool Corta(float o, float d, float min, float max, ref float t0, ref float t1)
+        {
+            if (d == 0) return o >= min && o <= max;
+            float a = (min - o) / d, b = (max - o) / d;
+            if (a > b) (a, b) = (b, a);
+            t0 = Math.Max(t0, a); t1 = Math.Min(t1, b);
+            return t0 <= t1;
+        }
+    }
+
+    public class Collider : Component
+    {
+        public bool enabled = true, isTrigger;
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 size = Vector3.one, center;
+    }
+}

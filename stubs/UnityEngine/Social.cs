@@ -1,0 +1,34 @@
+// Stand-in for Unity's Social API (UnityEngine.Social and UnityEngine.SocialPlatforms): it hands
+// every call to the active platform, which Play Games' Activate sets.
+using System;
+
+namespace UnityEngine.SocialPlatforms
+{
+    public interface ILocalUser
+    {
+        bool authenticated { get; }
+        void Authenticate(Action<bool> callback);
+    }
+
+    public interface ISocialPlatform
+    {
+        ILocalUser localUser { get; }
+        void ReportScore(long score, string board, Action<bool> callback);
+        void ShowLeaderboardUI();
+    }
+
+}
+
+namespace UnityEngine
+{
+    using UnityEngine.SocialPlatforms;
+
+    public static class Social
+    {
+        public static ISocialPlatform Active { get; set; }
+        public static ILocalUser localUser => Active.localUser;
+        public static void ReportScore(long score, string board, Action<bool> callback) => Active.ReportScore(score, board, callback);
+        public static void ShowLeaderboardUI() => Active.ShowLeaderboardUI();
+        internal static void Reinicia() { Active = null; GooglePlayGames.PlayGamesPlatform.Reinicia(); }
+    }
+}
