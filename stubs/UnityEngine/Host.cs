@@ -86,12 +86,30 @@ namespace UnityEngine
             Time.Reinicia(); PlayerPrefs.Reinicia(); Resources.Reinicia(); Physics2D.Reinicia(); GUI.Limpia();
             AudioListener.pause = false; AudioListener.volume = 1f; Localization.language = "English";
             UICamera.Reinicia(); Social.Reinicia(); SceneManager.sceneLoaded = null;
+            if (!iniciales.ContainsKey(juego)) iniciales[juego] = ValoresIniciales(juego);
+            foreach (var (campo, valor) in iniciales[juego]) campo.SetValue(null, valor());
+        }
+
+        static Dictionary<Assembly, List<(FieldInfo, Func<object>)>> iniciales = new Dictionary<Assembly, List<(FieldInfo, Func<object>)>>();
+
+        /// <summary>Each static field as its type's initializer leaves it, read before the game runs;
+        /// an array or an empty collection is made anew at each reload.</summary>
+        static List<(FieldInfo, Func<object>)> ValoresIniciales(Assembly juego)
+        {
+            var r = new List<(FieldInfo, Func<object>)>();
             foreach (Type t in juego.GetTypes().Where(t => !t.ContainsGenericParameters))
             {
+                System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsInitOnly && !f.IsLiteral) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-                t.TypeInitializer?.Invoke(null, null);
+                {
+                    if (f.IsInitOnly || f.IsLiteral) continue;
+                    object v = f.GetValue(null);
+                    if (v is Array a) r.Add((f, () => a.Clone()));
+                    else if (v is System.Collections.ICollection c && c.Count == 0) r.Add((f, () => Activator.CreateInstance(v.GetType())));
+                    else r.Add((f, () => v));
+                }
             }
+            return r;
         }
 
         internal static bool Viva(Coroutine c) => !c.terminada && c.duenio && c.duenio.gameObject.activeInHierarchy;
