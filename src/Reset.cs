@@ -12,6 +12,9 @@ public class Reset : MonoBehaviour {
 			QSM.MusicVolume (0.15f, true);
 			QSM.SoundVolume (1, true);
 			Idioma_SegunIdiomaDelSistemaOperativo();
+		} else {
+			Q.idioma = PlayerPrefs.GetInt("Q.idioma");
+			Idioma_Guardado();
 		}
 
 		// Counts this launch, so the first run is 1 from here on.

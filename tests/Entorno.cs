@@ -20,8 +20,23 @@ public abstract class Entorno : IDisposable
         Console.SetOut(salida);
     }
 
-    /// <summary>A new launch of the game on the same phone: PlayerPrefs are read again from disk.</summary>
-    protected static void Relanza() => Host.Reinicia(typeof(QSM).Assembly);
+    /// <summary>Launches the start's race scene.</summary>
+    protected static void LanzaCarrera()
+    {
+        EscenaCarrera.Registra();
+        Host.Inicia(EscenaCarrera.Nombre);
+    }
+
+    /// <summary>The game quits and launches again on the same phone: PlayerPrefs are saved, then read
+    /// again from disk.</summary>
+    protected static void Relanza()
+    {
+        Application.Quit();
+        Host.Reinicia(typeof(QSM).Assembly);
+        LanzaCarrera();
+    }
+
+    protected static T Busca<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType(typeof(T)) as T;
 
     protected static GameObject Objeto(string nombre, Transform padre = null)
     {
@@ -33,6 +48,7 @@ public abstract class Entorno : IDisposable
     public virtual void Dispose()
     {
         Console.SetOut(consola);
+        if (Directory.Exists(Host.RutaDatos)) Directory.Delete(Host.RutaDatos, true);
         Assert.Empty(Host.Errores);
     }
 }

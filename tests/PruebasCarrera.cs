@@ -6,13 +6,7 @@ using Xunit;
 /// <summary>The race jobs, through the start's scene and its commands.</summary>
 public class PruebasCarrera : Entorno
 {
-    public PruebasCarrera()
-    {
-        EscenaCarrera.Registra();
-        Host.Inicia(EscenaCarrera.Nombre);
-    }
-
-    static T Busca<T>() where T : Object => Object.FindObjectOfType(typeof(T)) as T;
+    public PruebasCarrera() => LanzaCarrera();
     static Transform Coche => Busca<MiCoche>().transform;
 
     /// <summary>The first press closes the tutorial; the finger lifts again.</summary>

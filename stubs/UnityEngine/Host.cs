@@ -24,7 +24,7 @@ namespace UnityEngine
         public static List<Exception> Errores = new List<Exception>();
         public static bool SalidaPedida { get; internal set; }
         /// <summary>Where PlayerPrefs are kept (Application.persistentDataPath).</summary>
-        public static string RutaDatos = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "carreracoches");
+        public static string RutaDatos = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify), "carreracoches");
 
         /// <summary>Adds a scene to the build list: its name and the code that builds it.</summary>
         public static void AgregaEscena(string nombre, Action construye) => Escenas.Add((nombre, construye));
