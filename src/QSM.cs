@@ -1449,6 +1449,7 @@ public class QSM : MonoBehaviour
                     miRandom = 0;
                 }
             }
+            miLastPlayedNum = miRandom;
 
             if (miAS == menuMusicAS)
             {

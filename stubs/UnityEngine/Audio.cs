@@ -40,24 +40,35 @@ namespace UnityEngine
         public bool loop, playOnAwake = true, bypassEffects, bypassListenerEffects, bypassReverbZones, ignoreListenerVolume;
         public AudioRolloffMode rolloffMode;
         [NonSerialized] bool sonando;
-        [NonSerialized] float inicio;
+        [NonSerialized] float inicio, desde;
 
         public bool isPlaying => sonando && isActiveAndEnabled && clip != null && (loop || Time.time - inicio < clip.length);
-        public float time => isPlaying ? (Time.time - inicio) % Math.Max(clip.length, 1e-6f) : 0f;
+        /// <summary>The playback position; set while stopped, it is where the next Play starts.</summary>
+        public float time
+        {
+            get => isPlaying ? (Time.time - inicio) % Math.Max(clip.length, 1e-6f) : desde;
+            set { if (isPlaying) inicio = Time.time - value; else desde = value; }
+        }
         public int timeSamples
         {
             get => clip == null ? 0 : (int)(time * clip.frequency);
-            set { if (clip != null && clip.frequency > 0) inicio = Time.time - (float)value / clip.frequency; }
+            set { if (clip != null && clip.frequency > 0) time = (float)value / clip.frequency; }
         }
 
         public void Play()
         {
             if (!isActiveAndEnabled || clip == null) return;
             sonando = true;
-            inicio = Time.time;
+            inicio = Time.time - desde;
+            desde = 0;
             Suena(clip);
         }
-        public void Stop() => sonando = false;
+        /// <summary>Stopping a playing source rewinds it; stopping a stopped one keeps where it would start.</summary>
+        public void Stop()
+        {
+            if (isPlaying) desde = 0;
+            sonando = false;
+        }
         public void PlayOneShot(AudioClip c) => PlayOneShot(c, 1f);
         public void PlayOneShot(AudioClip c, float volumeScale)
         {
