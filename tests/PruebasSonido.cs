@@ -218,4 +218,215 @@ public class PruebasSonido : Entorno
         Host.Espera(0.1f);
         Assert.True(QSM.gameMusicAS.isPlaying);
     }
+
+    [Fact]
+    public void LosBotonesDeMusicaYSonidoCambianGuardanYMuestranElEstado()
+    {
+        QSM_MusicOnOff musica = Con<QSM_MusicOnOff>("Musica");
+        Button boton = musica.gameObject.AddComponent<Button>();
+        Image imagen = musica.gameObject.AddComponent<Image>();
+        musica.offButtonGO = new GameObject("MusicaApagada");
+        musica.gameObject.SetActive(true);
+        Host.Cuadro(1f / 60f);
+        Assert.False(musica.offButtonGO.activeSelf);
+        boton.onClick.Invoke();
+        Assert.False(QSM.music);
+        Assert.False(QSM.gameMusicAS.enabled);
+        Assert.Equal(0, PlayerPrefs.GetInt("QSM_music"));
+        Assert.Equal(0.7f, imagen.color.r, 0.001f);
+        Assert.True(musica.offButtonGO.activeSelf);
+
+        QSM_MusicOnOff_NGUI musicaNGUI = Con<QSM_MusicOnOff_NGUI>("MusicaNGUI");
+        UI2DSprite sprite = musicaNGUI.gameObject.AddComponent<UI2DSprite>();
+        musicaNGUI.offButtonGO = new GameObject("MusicaNGUIApagada");
+        musicaNGUI.gameObject.SetActive(true);
+        Host.Cuadro(1f / 60f);
+        Assert.Equal(0.7f, sprite.color.r, 0.001f);
+        musicaNGUI.SendMessage("OnClick");
+        Assert.True(QSM.music);
+        Assert.Equal(1, PlayerPrefs.GetInt("QSM_music"));
+        Assert.Equal(Color.white, sprite.color);
+
+        QSM_SoundOnOff sonido = Con<QSM_SoundOnOff>("Sonido");
+        Button botonSonido = sonido.gameObject.AddComponent<Button>();
+        sonido.gameObject.AddComponent<Image>();
+        sonido.offButtonGO = new GameObject("SonidoApagado");
+        sonido.gameObject.SetActive(true);
+        botonSonido.onClick.Invoke();
+        Assert.False(QSM.sound);
+        Assert.Equal(0f, AudioListener.volume);
+        Assert.Equal(0, PlayerPrefs.GetInt("QSM_sound"));
+
+        QSM_SoundOnOff_NGUI sonidoNGUI = Con<QSM_SoundOnOff_NGUI>("SonidoNGUI");
+        sonidoNGUI.gameObject.AddComponent<UI2DSprite>();
+        sonidoNGUI.offButtonGO = new GameObject("SonidoNGUIApagado");
+        sonidoNGUI.gameObject.SetActive(true);
+        sonidoNGUI.SendMessage("OnClick");
+        Assert.True(QSM.sound);
+        Assert.Equal(1f, AudioListener.volume);
+        // Turning sound off waits for the button's own click sound, here coin's 0.4 s.
+        QSM_PlaySound clic = sonidoNGUI.gameObject.AddComponent<QSM_PlaySound>();
+        clic.nombre = "coin";
+        sonidoNGUI.SendMessage("OnClick");
+        Host.Espera(0.35f);
+        Assert.True(QSM.sound);
+        Host.Espera(0.1f);
+        Assert.False(QSM.sound);
+        Assert.False(sonidoNGUI.GetComponent<UI2DSprite>().color == Color.white);
+    }
+
+    [Fact]
+    public void LosDeslizadoresDeVolumenAplicanAlMoverYGuardan()
+    {
+        QSM.Initialize();
+        QSM_MusicVolume musica = Con<QSM_MusicVolume>("VolumenMusica");
+        Slider deslizador = musica.gameObject.AddComponent<Slider>();
+        musica.gameObject.SetActive(true);
+        Host.Cuadro(1f / 60f);
+        Assert.Equal(1f, deslizador.value);
+        deslizador.value = 0.4f;
+        Assert.Equal(0.4f, QSM.musicVol);
+        Assert.Equal(0.4f, QSM.menuMusicAS.volume);
+        Assert.Equal(1f, PlayerPrefs.GetFloat("QSM_musicVolume"));
+        musica.SaveVolume();
+        Assert.Equal(0.4f, PlayerPrefs.GetFloat("QSM_musicVolume"), 0.001f);
+
+        QSM_SoundVolume sonido = Con<QSM_SoundVolume>("VolumenSonido");
+        Slider deslizadorSonido = sonido.gameObject.AddComponent<Slider>();
+        sonido.gameObject.SetActive(true);
+        Host.Cuadro(1f / 60f);
+        deslizadorSonido.value = 0.6f;
+        Assert.Equal(0.6f, QSM.loopsDict["engine"].volume);
+        sonido.SaveVolume();
+        Assert.Equal(0.6f, PlayerPrefs.GetFloat("QSM_soundVolume"), 0.001f);
+
+        QSM_MusicVolume_NGUI musicaNGUI = Con<QSM_MusicVolume_NGUI>("VolumenMusicaNGUI");
+        UISlider barra = musicaNGUI.gameObject.AddComponent<UISlider>();
+        musicaNGUI.gameObject.SetActive(true);
+        Host.Cuadro(1f / 60f);
+        Assert.Equal(0.4f, barra.value, 0.001f);
+        barra.value = 0.2f;
+        Assert.Equal(0.2f, QSM.gameMusicAS.volume);
+        Assert.Equal(0.4f, PlayerPrefs.GetFloat("QSM_musicVolume"), 0.001f);
+        musicaNGUI.SendMessage("OnPress", false);
+        Assert.Equal(0.2f, PlayerPrefs.GetFloat("QSM_musicVolume"), 0.001f);
+
+        QSM_SoundVolume_NGUI sonidoNGUI = Con<QSM_SoundVolume_NGUI>("VolumenSonidoNGUI");
+        UISlider barraSonido = sonidoNGUI.gameObject.AddComponent<UISlider>();
+        sonidoNGUI.gameObject.SetActive(true);
+        Host.Cuadro(1f / 60f);
+        barraSonido.value = 0.9f;
+        Assert.Equal(0.9f, QSM.oneShotAS.volume);
+        Assert.Equal(0.6f, PlayerPrefs.GetFloat("QSM_soundVolume"), 0.001f);
+        sonidoNGUI.SendMessage("OnPress", false);
+        Assert.Equal(0.9f, PlayerPrefs.GetFloat("QSM_soundVolume"), 0.001f);
+    }
+
+    [Fact]
+    public void LosComponentesDeSonidoTocanCuandoTocaYParanSusBucles()
+    {
+        QSM_PlaySound alClic = Con<QSM_PlaySound>("AlClic");
+        Button boton = alClic.gameObject.AddComponent<Button>();
+        alClic.nombre = "mec";
+        alClic.gameObject.SetActive(true);
+        Assert.Equal(0, Veces("Suena mec"));
+        boton.onClick.Invoke();
+        alClic.SendMessage("OnClick");
+        Assert.Equal(2, Veces("Suena mec"));
+
+        QSM_PlaySound alEmpezar = Con<QSM_PlaySound>("AlEmpezar");
+        alEmpezar.autoPlay = QSM_PlaySound.AutoPlay.OnStart;
+        alEmpezar.lista = QSM_PlaySound.Lista.Buttons;
+        alEmpezar.nombre = QSM.sonidosBoton[1];
+        alEmpezar.gameObject.SetActive(true);
+        Host.Cuadro(1f / 60f);
+        Assert.Contains("Suena botonGrande", salida.ToString());
+
+        QSM_PlaySoundByString alActivar = Con<QSM_PlaySoundByString>("AlActivar");
+        alActivar.autoPlay = QSM_PlaySoundByString.AutoPlay.OnEnable;
+        alActivar.soundName = "bubble";
+        alActivar.gameObject.SetActive(true);
+        alActivar.gameObject.SetActive(false);
+        alActivar.gameObject.SetActive(true);
+        Assert.Equal(2, Veces("Suena bubble"));
+
+        PlaySound_Delayed tarde = Con<PlaySound_Delayed>("Tarde");
+        tarde.delay = 0.5f;
+        tarde.sonidoDeQSM = "voice2";
+        tarde.gameObject.SetActive(true);
+        Host.Espera(0.45f);
+        Assert.Equal(0, Veces("Suena voice2"));
+        Host.Espera(0.1f);
+        Assert.Equal(1, Veces("Suena voice2"));
+
+        GameObject puerta = new GameObject("Puerta");
+        puerta.AddComponent<BoxCollider2D>().isTrigger = true;
+        puerta.AddComponent<SoundOnTriggerExit>();
+        GameObject bola = new GameObject("Bola");
+        bola.transform.position = new Vector3(5, 0, 0);
+        bola.AddComponent<BoxCollider2D>();
+        bola.AddComponent<Rigidbody2D>().isKinematic = true;
+        Host.Cuadro(1f / 60f);
+        bola.transform.position = Vector3.zero;
+        Host.Cuadro(1f / 60f);
+        Assert.Equal(1, Veces("Suena coin"));
+
+        StopQSMLoops_OnDisable paraBucles = Con<StopQSMLoops_OnDisable>("Bucles");
+        paraBucles.nombres = new[] { "engine", "house1" };
+        paraBucles.gameObject.SetActive(true);
+        QSM.Play("engine");
+        QSM.Play("house1");
+        paraBucles.gameObject.SetActive(false);
+        Assert.False(QSM.IsLoopPlaying("engine") || QSM.IsLoopPlaying("house1"));
+    }
+
+    [Fact]
+    public void ElBotonNGUIEjecutaSusDelegadosYDestellaSuColor()
+    {
+        QSM_Button_NGUI boton = Con<QSM_Button_NGUI>("Boton");
+        UISprite sprite = boton.gameObject.AddComponent<UISprite>();
+        sprite.width = 120; sprite.height = 60;
+        sprite.color = new Color(0.5f, 0.5f, 0.5f, 1f);
+        int llamadas = 0;
+        EventDelegate.Add(boton.onClick, () => llamadas++);
+        boton.gameObject.SetActive(true);
+        Assert.Equal(new Vector3(120, 60, 0), boton.GetComponent<BoxCollider>().size);
+        boton.SendMessage("OnClick");
+        Assert.Equal(1, llamadas);
+        Host.Cuadro(1f / 60f);
+        Assert.InRange(sprite.color.r, 0.35f, 0.45f);
+        Host.Espera(0.5f);
+        Assert.Equal(new Color(0.5f, 0.5f, 0.5f, 1f), sprite.color);
+        Assert.False(boton.GetComponent<TweenColor>().enabled);
+    }
+
+    [Fact]
+    public void PopulateDaUnSonidoGrandeOPequenoACadaBotonSinUno()
+    {
+        QSM.Initialize();
+        foreach (var (nombre, ancho, alto) in new[] { ("Grande", 300f, 100f), ("Pequeno", 60f, 40f) })
+        {
+            GameObject go = new GameObject(nombre, typeof(RectTransform));
+            ((RectTransform)go.transform).sizeDelta = new Vector2(ancho, alto);
+            go.AddComponent<Button>();
+        }
+        foreach (var (nombre, ancho, alto) in new[] { ("GrandeNGUI", 300, 100), ("PequenoNGUI", 60, 40) })
+        {
+            GameObject go = new GameObject(nombre);
+            UISprite s = go.AddComponent<UISprite>();
+            s.width = ancho; s.height = alto;
+            go.AddComponent<UIButton>();
+        }
+        GameObject yaTiene = new GameObject("YaTiene");
+        yaTiene.AddComponent<UIButton>();
+        yaTiene.AddComponent<QSM_PlaySound>().nombre = "coin";
+
+        new GameObject("Poblador").AddComponent<QSM_PopulateButtonSound>();
+        Assert.Equal(QSM.sonidosBoton[1], GameObject.Find("Grande").GetComponent<QSM_PlaySound>().nombre);
+        Assert.Equal(QSM.sonidosBoton[2], GameObject.Find("Pequeno").GetComponent<QSM_PlaySound>().nombre);
+        Assert.Equal(QSM.sonidosBoton[1], GameObject.Find("GrandeNGUI").GetComponent<QSM_PlaySound>().nombre);
+        Assert.Equal(QSM_PlaySound.Lista.Buttons, GameObject.Find("PequenoNGUI").GetComponent<QSM_PlaySound>().lista);
+        Assert.Equal(QSM.sonidosBoton[2], GameObject.Find("PequenoNGUI").GetComponent<QSM_PlaySound>().nombre);
+        Assert.Single(yaTiene.GetComponents<QSM_PlaySound>());
+    }
 }
