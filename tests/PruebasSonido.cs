@@ -429,4 +429,158 @@ public class PruebasSonido : Entorno
         Assert.Equal(QSM.sonidosBoton[2], GameObject.Find("PequenoNGUI").GetComponent<QSM_PlaySound>().nombre);
         Assert.Single(yaTiene.GetComponents<QSM_PlaySound>());
     }
+
+    static void DosEscenas()
+    {
+        Host.AgregaEscena("A", () => new GameObject("EnA"));
+        Host.AgregaEscena("B", () => new GameObject("EnB"));
+        Host.Inicia("A");
+    }
+
+    static QSM_LoadScene Cargador(bool fundido, bool barra)
+    {
+        QSM_LoadScene c = Con<QSM_LoadScene>("Cargar");
+        c.gameObject.AddComponent<Button>();
+        c.scene = "B";
+        c.screenFader = fundido;
+        c.progressBar = barra;
+        c.gameObject.SetActive(true);
+        c.GetComponent<Button>().onClick.Invoke();
+        return c;
+    }
+
+    static float Opacidad => GUI.Dibujado.Count > 0 ? GUI.Dibujado[0].color.a : -1f;
+
+    [Fact]
+    public void CargarConFundidoYBarraPasaPorLaPantallaDeCarga()
+    {
+        DosEscenas();
+        Cargador(true, true);
+        Assert.True(QSM.loadingScreenGO.activeSelf);
+        Host.Espera(0.25f);
+        Assert.InRange(Opacidad, 0.4f, 0.6f);
+        var textos = new System.Collections.Generic.List<string>();
+        while (GameObject.Find("EnB") == null && textos.Count < 60)
+        {
+            Host.Cuadro(1f / 60f);
+            textos.AddRange(GUI.Dibujado.Where(d => d.texto != null).Select(d => d.texto));
+        }
+        Assert.Equal(new[] { "0%", "30%", "60%" }, textos);
+        Assert.NotNull(GameObject.Find("EnB"));
+        Assert.Null(GameObject.Find("EnA"));
+        Host.Espera(0.25f);
+        Assert.InRange(Opacidad, 0.3f, 0.7f);
+        Assert.DoesNotContain(GUI.Dibujado, d => d.texto != null);
+        Host.Espera(0.3f);
+        Assert.False(QSM.loadingScreenGO.activeSelf);
+    }
+
+    [Theory]
+    [InlineData(true, false, 0.55f)]
+    [InlineData(false, true, 0.05f)]
+    [InlineData(false, false, 0.02f)]
+    public void CargarConFundidoConBarraOSinNadaLlegaALaOtraEscena(bool fundido, bool barra, float tarda)
+    {
+        DosEscenas();
+        Cargador(fundido, barra);
+        Assert.Equal(fundido || barra, QSM.loadingScreenGO.activeSelf);
+        Host.Espera(tarda);
+        Assert.NotNull(GameObject.Find("EnB"));
+        Host.Espera(0.6f);
+        Assert.False(QSM.loadingScreenGO.activeSelf);
+    }
+
+    [Fact]
+    public void ElFundidoDePantallaCambiaLasListasEntreSubidaYBajada()
+    {
+        QSM_ScreenFade fundido = Con<QSM_ScreenFade>("Fundido");
+        Button boton = fundido.gameObject.AddComponent<Button>();
+        GameObject sale = new GameObject("Sale"), entra = new GameObject("Entra");
+        entra.SetActive(false);
+        fundido.deactivate = new[] { sale };
+        fundido.activate = new[] { entra };
+        fundido.fadeColor = new Color32(255, 0, 0, 255);
+        fundido.stillDuration = 0.3f;
+        fundido.gameObject.SetActive(true);
+        boton.onClick.Invoke();
+        Host.Espera(0.2f);
+        Assert.InRange(Opacidad, 0.4f, 0.6f);
+        Assert.Equal(1f, GUI.Dibujado[0].color.r);
+        Assert.True(sale.activeSelf);
+        Host.Espera(0.3f);
+        Assert.Equal(1f, Opacidad);
+        Assert.False(sale.activeSelf);
+        Assert.True(entra.activeSelf);
+        Host.Espera(0.4f);
+        Assert.InRange(Opacidad, 0.4f, 0.9f);
+        Host.Espera(0.4f);
+        Assert.False(QSM.screenFaderGO.activeSelf);
+    }
+
+    [Fact]
+    public void Demo1TocaBuclesAleatoriosYSueltosComoDicen()
+    {
+        QSM.PlayGameMusic(Clip("juego1"));
+        Demo1 demo = Con<Demo1>("Demo1");
+        demo.gameObject.SetActive(true);
+        Assert.False(QSM.gameMusicAS.isPlaying);
+        demo.PlayMyLoop();
+        Host.Espera(0.55f);
+        Assert.Equal(1f, QSM.loopsDict["house1"].pitch);
+        demo.PicthUp();
+        Host.Espera(0.55f);
+        demo.PicthDown();
+        Host.Espera(0.55f);
+        demo.PicthDown();
+        Host.Espera(0.55f);
+        Assert.Equal(0.9f, QSM.loopsDict["house1"].pitch, 0.02f);
+        demo.StopMyLoop();
+        Host.Espera(0.85f);
+        Assert.False(QSM.IsLoopPlaying("house1"));
+        demo.PlayMyRandom3();
+        demo.PlayMySound();
+        Assert.Matches(@"Suena steps[123]", salida.ToString());
+        Assert.Equal(1, Veces("Suena voice1"));
+
+        demo.PlaySomeSounds();
+        Host.Espera(1.05f);
+        Assert.Equal(2, Veces("Suena voice1"));
+        Assert.Equal(1, Veces("Suena mec"));
+        Host.Espera(3f);
+        Assert.Equal(1, Veces("Suena diamond"));
+
+        demo.PlayRepeatedClips();
+        Host.Espera(5.1f);
+        int repetidos = Veces("Suena diamond") - 1;
+        demo.PlayRepeatedClipsOnce();
+        Host.Espera(5.1f);
+        int unaVez = Veces("Suena diamond") - 1 - repetidos;
+        Assert.InRange(repetidos, 40, 70);
+        Assert.InRange(unaVez, 20, repetidos - 10);
+    }
+
+    [Fact]
+    public void Demo4TocaSonidosEnPosicionesYUnBucleQueSePara()
+    {
+        QSM.PlayGameMusic(Clip("juego1"));
+        Host.Espera(1.1f);
+        Demo4_3DSounds demo = Con<Demo4_3DSounds>("Demo4");
+        demo.gameObject.SetActive(true);
+        Host.Espera(0.55f);
+        Assert.False(QSM.gameMusicAS.isPlaying);
+
+        demo.PlayOneShots();
+        Host.Espera(3f);
+        Assert.Equal(10, salida.ToString().Split('\n').Count(l => l.StartsWith("Suena") && l.EndsWith("(PooledAS)")));
+        demo.PlayRandom3s();
+        Host.Espera(3f);
+        Assert.Equal(10, salida.ToString().Split('\n').Count(l => l.StartsWith("Suena steps") && l.EndsWith("(PooledAS)")));
+
+        demo.PlayMyLoop();
+        AudioSource bucle = QSM.poolManager.pooledGOList.Select(g => g.GetComponent<AudioSource>()).Single(a => a.gameObject.activeSelf && a.loop);
+        Assert.Equal("engine", bucle.clip.name);
+        Assert.Equal(1f, bucle.spatialBlend);
+        demo.StopMyLoop();
+        Assert.False(bucle.gameObject.activeSelf);
+    }
 }
