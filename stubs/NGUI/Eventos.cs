@@ -31,7 +31,6 @@ public class UICamera : MonoBehaviour
     static GameObject pulsado;
     static Vector2 inicioPulsacion;
 
-    public Camera cachedCamera => GetComponent<Camera>();
 
     void OnEnable() => list.Add(this);
     void OnDisable() => list.Remove(this);
@@ -40,7 +39,7 @@ public class UICamera : MonoBehaviour
 
     static void Evento(GameObject go, Vector2 pos, string mensaje, object valor = null)
     {
-        if (list.size > 0) { current = list.buffer[0]; currentCamera = current.cachedCamera; }
+        if (list.size > 0) { current = list.buffer[0]; currentCamera = current.GetComponent<Camera>(); }
         lastEventPosition = pos;
         if (go) go.SendMessage(mensaje, valor);
     }
@@ -68,7 +67,7 @@ public class UICamera : MonoBehaviour
     /// <summary>Touches and releases go where it stands on screen.</summary>
     public static void Toca(GameObject go)
     {
-        Camera c = list.size > 0 ? list.buffer[0].cachedCamera : Camera.main;
+        Camera c = list.size > 0 ? list.buffer[0].GetComponent<Camera>() : Camera.main;
         Vector2 pos = c != null ? (Vector2)c.WorldToScreenPoint(go.transform.position) : Vector2.zero;
         Pulsa(go, pos);
         Suelta();
@@ -100,7 +99,6 @@ public class EventDelegate
     public string methodName;
     [NonSerialized] Callback llamada;
 
-    public EventDelegate() { }
     public EventDelegate(Callback llamada) { this.llamada = llamada; }
     public EventDelegate(MonoBehaviour target, string methodName) { this.target = target; this.methodName = methodName; }
 
@@ -142,7 +140,6 @@ public class UIButton : MonoBehaviour
 
 public class UISlider : MonoBehaviour
 {
-    public static UISlider current;
     public List<EventDelegate> onChange = new List<EventDelegate>();
     [SerializeField] float valor = 1f;
 
@@ -155,9 +152,7 @@ public class UISlider : MonoBehaviour
             float v = Mathf.Clamp01(value);
             if (v == valor) return;
             valor = v;
-            current = this;
             EventDelegate.Execute(onChange);
-            current = null;
         }
     }
 }
@@ -167,13 +162,12 @@ public static class NGUITools
     /// <summary>Instantiates the prefab under the parent, at its local origin.</summary>
     public static GameObject AddChild(GameObject padre, GameObject prefab)
     {
-        GameObject go = UnityEngine.Object.Instantiate(prefab);
+        var go = (GameObject)UnityEngine.Object.Instantiate(prefab);
         go.name = prefab.name;
         go.transform.SetParent(padre.transform, false);
         go.transform.localPosition = Vector3.zero;
         go.transform.localRotation = Quaternion.identity;
         go.transform.localScale = Vector3.one;
-        go.layer = padre.layer;
         return go;
     }
 

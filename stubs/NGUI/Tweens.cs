@@ -2,41 +2,32 @@
 // method curves, style Once ending the tween and sending callWhenFinished to eventReceiver,
 // ResetToBeginning) with TweenScale, TweenAlpha, TweenColor, TweenPosition and TweenRotation.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-    public enum Method { Linear, EaseIn, EaseOut, EaseInOut }
-    public enum Style { Once, Loop, PingPong }
+    public enum Method { Linear, EaseOut, EaseInOut }
+    public enum Style { Once }
 
     public Method method = Method.Linear;
     public Style style = Style.Once;
     public float delay, duration = 1f;
     public GameObject eventReceiver;
     public string callWhenFinished;
-    public List<EventDelegate> onFinished = new List<EventDelegate>();
 
     [NonSerialized] bool empezado;
-    [NonSerialized] float inicio, factor, sentido = 1f;
-
-    public float tweenFactor => factor;
-
-    void Reset() { }
+    [NonSerialized] float inicio, factor;
 
     void Update()
     {
         if (!empezado) { empezado = true; inicio = Time.time + delay; }
         if (Time.time < inicio) return;
-        factor += (duration > 0f ? Time.deltaTime / duration : 1f) * sentido;
-        if (style == Style.Loop && factor > 1f) factor -= (float)Math.Floor(factor);
-        else if (style == Style.PingPong && (factor > 1f || factor < 0f)) { factor = Mathf.Clamp01(factor); sentido = -sentido; }
-        if (style == Style.Once && (factor >= 1f || factor <= 0f))
+        factor += duration > 0f ? Time.deltaTime / duration : 1f;
+        if (factor >= 1f)
         {
-            factor = Mathf.Clamp01(factor);
+            factor = 1f;
             Sample(factor, true);
             enabled = false;
-            EventDelegate.Execute(onFinished);
             if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished)) eventReceiver.SendMessage(callWhenFinished, this);
         }
         else Sample(factor, false);
@@ -47,7 +38,6 @@ public abstract class UITweener : MonoBehaviour
         float v = Mathf.Clamp01(f);
         switch (method)
         {
-            case Method.EaseIn: v = 1f - Mathf.Sin(0.5f * Mathf.PI * (1f - v)); break;
             case Method.EaseOut: v = Mathf.Sin(0.5f * Mathf.PI * v); break;
             case Method.EaseInOut: v = v - Mathf.Sin(2f * Mathf.PI * v) / (2f * Mathf.PI); break;
         }
@@ -58,20 +48,19 @@ public abstract class UITweener : MonoBehaviour
     public void ResetToBeginning()
     {
         empezado = false;
-        factor = sentido < 0 ? 1f : 0f;
+        factor = 0f;
         Sample(factor, false);
     }
 
     protected abstract void OnUpdate(float v, bool terminado);
 
-    public static T Begin<T>(GameObject go, float duracion) where T : UITweener
+    protected static T Begin<T>(GameObject go, float duracion) where T : UITweener
     {
         T t = go.GetComponent<T>() ?? go.AddComponent<T>();
-        t.empezado = false; t.factor = 0f; t.sentido = 1f;
+        t.empezado = false; t.factor = 0f;
         t.duration = duracion; t.delay = 0f;
         t.style = Style.Once;
         t.eventReceiver = null; t.callWhenFinished = null;
-        t.onFinished.Clear();
         t.enabled = true;
         return t;
     }

@@ -24,6 +24,7 @@ public class UIRect : MonoBehaviour
 
     public virtual float alpha { get; set; } = 1f;
 
+    /// <summary>The anchors read their targets afresh at each update, so there is nothing to reset.</summary>
     public void ResetAnchors() { }
 
     /// <summary>Places each anchored side at its target's side (by relative) plus absolute, in the
@@ -67,7 +68,6 @@ public class UIWidget : UIRect
 
 public class UISprite : UIWidget
 {
-    public string spriteName;
     public float fillAmount = 1f;
 }
 
@@ -87,7 +87,6 @@ public class UITexture : UIWidget
 public class UIPanel : UIRect
 {
     [SerializeField] float miAlpha = 1f;
-    public int depth;
     public override float alpha { get => miAlpha; set => miAlpha = value; }
     internal override Vector2 Tamano { get => new Vector2(Screen.width, Screen.height); set { } }
 }

@@ -86,8 +86,5 @@ namespace UnityEngine
         public static float volume = 1f;
     }
 
-    public class AudioLowPassFilter : Behaviour
-    {
-        public float cutoffFrequency = 5000f;
-    }
+    public class AudioLowPassFilter : Behaviour { }
 }

@@ -52,8 +52,6 @@ namespace UnityEngine
         internal Vector2 punto;
         public Collider2D collider => otro;
         public GameObject gameObject => otro.gameObject;
-        public Transform transform => otro.transform;
-        public Rigidbody2D rigidbody => otro.attachedRigidbody;
         public int GetContacts(ContactPoint2D[] contactos)
         {
             if (contactos.Length == 0) return 0;
@@ -65,9 +63,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public Vector2 point;
-        public float distance;
-        public Transform transform => collider?.transform;
     }
 
     public static class Physics2D
@@ -75,7 +70,6 @@ namespace UnityEngine
         public static Vector2 gravity = new Vector2(0, -9.81f);
         static HashSet<(Collider2D, Collider2D)> tocando = new HashSet<(Collider2D, Collider2D)>();
         internal static void Reinicia() => tocando = new HashSet<(Collider2D, Collider2D)>();
-        internal static void Cambio() { }
 
         static List<Collider2D> Activos() => Host.Objetos.Where(g => g.activeInHierarchy)
             .SelectMany(g => g.componentes.OfType<Collider2D>()).Where(c => c.enabled && !c.destruido).ToList();
@@ -127,15 +121,15 @@ namespace UnityEngine
         /// <summary>Crosses the ray with the colliders' rectangles; the nearest hit first.</summary>
         public static RaycastHit2D[] RaycastAll(Vector2 origen, Vector2 direccion, float distancia = float.PositiveInfinity)
         {
-            var hits = new List<RaycastHit2D>();
+            var hits = new List<(float distancia, RaycastHit2D hit)>();
             foreach (Collider2D c in Activos())
             {
                 var (min, max) = c.Caja;
                 float t0 = 0, t1 = distancia;
                 if (!Corta(origen.x, direccion.x, min.x, max.x, ref t0, ref t1) || !Corta(origen.y, direccion.y, min.y, max.y, ref t0, ref t1)) continue;
-                hits.Add(new RaycastHit2D { collider = c, distance = t0, point = origen + direccion * t0 });
+                hits.Add((t0, new RaycastHit2D { collider = c }));
             }
-            return hits.OrderBy(h => h.distance).ToArray();
+            return hits.OrderBy(h => h.distancia).Select(h => h.hit).ToArray();
         }
 
         static bool Corta(float o, float d, float min, float max, ref float t0, ref float t1)

@@ -152,7 +152,6 @@ namespace UnityEngine
                     if (go.despachado != real) break;
                     if (c is MonoBehaviour mb) { if (real) Activa(mb); else Desactiva(mb); }
                     else if (c is Behaviour b && b.enabled) { if (real) b.AlActivar(); else b.AlDesactivar(); }
-                    else if (c is Collider2D) Physics2D.Cambio();
                 }
             }
         }
@@ -198,7 +197,6 @@ namespace UnityEngine
                 c.gameObject.componentes.Remove(c);
             }
             else o.destruido = true;
-            Physics2D.Cambio();
         }
 
         internal static IEnumerable<Object> Busca(Type tipo) =>
@@ -234,7 +232,7 @@ namespace UnityEngine
         {
             var n = new GameObject(o.name, o.transform is RectTransform ? new[] { typeof(RectTransform) } : Type.EmptyTypes);
             n.activo = padre != null && o.activo;
-            n.tag = o.tag; n.layer = o.layer;
+            n.tag = o.tag;
             if (padre != null) { n.transform.padre = padre; padre.hijos.Add(n.transform); }
             n.despachado = n.EnJerarquia;
             n.transform.localPosition = o.transform.localPosition;

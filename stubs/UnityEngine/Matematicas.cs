@@ -32,7 +32,6 @@ namespace UnityEngine
         public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 one => new Vector3(1, 1, 1);
         public static Vector3 up => new Vector3(0, 1, 0);
-        public static Vector3 right => new Vector3(1, 0, 0);
         public static Vector3 forward => new Vector3(0, 0, 1);
         public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
@@ -106,16 +105,13 @@ namespace UnityEngine
         public const float PI = MathF.PI;
         public static float Abs(float f) => MathF.Abs(f);
         public static float Min(params float[] v) { float m = v[0]; foreach (float f in v) if (f < m) m = f; return m; }
-        public static float Max(float a, float b) => a > b ? a : b;
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
-        public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
         public static float Clamp01(float v) => Clamp(v, 0f, 1f);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
         public static float InverseLerp(float a, float b, float v) => a != b ? Clamp01((v - a) / (b - a)) : 0f;
         public static int RoundToInt(float f) => (int)MathF.Round(f, MidpointRounding.ToEven);
         public static int FloorToInt(float f) => (int)MathF.Floor(f);
-        public static float Repeat(float t, float largo) => Clamp(t - MathF.Floor(t / largo) * largo, 0f, largo);
-        public static float PingPong(float t, float largo) { t = Repeat(t, largo * 2f); return largo - MathF.Abs(t - largo); }
+        public static float PingPong(float t, float largo) { t -= MathF.Floor(t / (largo * 2f)) * largo * 2f; return largo - MathF.Abs(t - largo); }
         public static float Sin(float f) => MathF.Sin(f);
     }
 
@@ -123,9 +119,7 @@ namespace UnityEngine
     {
         public float r, g, b, a;
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        public Color(float r, float g, float b) : this(r, g, b, 1f) { }
         public static Color white => new Color(1, 1, 1, 1);
-        public static Color black => new Color(0, 0, 0, 1);
         public static Color Lerp(Color x, Color y, float t)
         {
             t = Mathf.Clamp01(t);
@@ -167,7 +161,6 @@ namespace UnityEngine
     public struct Keyframe
     {
         public float time, value, inTangent, outTangent;
-        public Keyframe(float time, float value) : this(time, value, 0, 0) { }
         public Keyframe(float time, float value, float inTangent, float outTangent)
         { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
     }
@@ -206,6 +199,5 @@ namespace UnityEngine
         /// <summary>Leaves out the maximum, as Unity's int Range does.</summary>
         public static int Range(int min, int max) => max <= min ? min : generador.Next(min, max);
         public static float Range(float min, float max) => min + (float)generador.NextDouble() * (max - min);
-        public static float value => (float)generador.NextDouble();
     }
 }

@@ -39,10 +39,8 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject.persistente = true;
         }
         public static Object Instantiate(Object original) => Host.Clona(original);
-        public static T Instantiate<T>(T original) where T : Object => (T)Host.Clona(original);
 
         public static Object FindObjectOfType(Type tipo) => Host.Busca(tipo).FirstOrDefault();
-        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         /// <summary>The array is made of the element type asked for, so it reads back with 'as T[]'.</summary>
         public static Object[] FindObjectsOfType(Type tipo)
         {
@@ -51,13 +49,11 @@ namespace UnityEngine
             for (int i = 0; i < lista.Count; i++) a.SetValue(lista[i], i);
             return (Object[])a;
         }
-        public static T[] FindObjectsOfType<T>() where T : Object => (T[])FindObjectsOfType(typeof(T));
     }
 
     public class ScriptableObject : Object
     {
         public static ScriptableObject CreateInstance(Type t) => (ScriptableObject)Activator.CreateInstance(t);
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
     }
 
     public class GameObject : Object
@@ -69,7 +65,6 @@ namespace UnityEngine
         internal bool persistente;
         internal bool esAsset;
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] tipos)
@@ -118,7 +113,7 @@ namespace UnityEngine
                 if (incluirInactivos || t.gameObject.activeInHierarchy) r.AddRange(t.gameObject.GetComponents<T>());
             return r.ToArray();
         }
-        public T GetComponentInParent<T>()
+        internal T GetComponentInParent<T>()
         {
             for (Transform t = transform; t != null; t = t.padre) { T c = t.gameObject.GetComponent<T>(); if (c != null) return c; }
             return default;
@@ -164,7 +159,7 @@ namespace UnityEngine
                 else if (gameObject.activeInHierarchy) { if (value) AlActivar(); else AlDesactivar(); }
             }
         }
-        public bool isActiveAndEnabled => habilitado && gameObject.activeInHierarchy;
+        internal bool isActiveAndEnabled => habilitado && gameObject.activeInHierarchy;
         /// <summary>Engine components' own reaction to becoming active or inactive.</summary>
         internal virtual void AlActivar() { }
         internal virtual void AlDesactivar() { }
@@ -224,8 +219,6 @@ namespace UnityEngine
         }
         public void StopCoroutine(string metodo) { foreach (var c in Host.Rutinas) if (c.duenio == this && c.nombre == metodo) c.terminada = true; }
         public void StopCoroutine(IEnumerator rutina) { foreach (var c in Host.Rutinas) if (c.duenio == this && c.rutina == rutina) c.terminada = true; }
-        public void StopCoroutine(Coroutine c) { if (c != null) c.terminada = true; }
-        public void StopAllCoroutines() { foreach (var c in Host.Rutinas) if (c.duenio == this) c.terminada = true; }
     }
 
     public class Transform : Component, IEnumerable
@@ -260,7 +253,6 @@ namespace UnityEngine
         }
         public Transform root => padre == null ? this : padre.root;
         public int childCount => hijos.Count;
-        public Transform GetChild(int i) => hijos[i];
         public IEnumerator GetEnumerator() => hijos.ToList().GetEnumerator();
         internal IEnumerable<Transform> Arbol() { yield return this; foreach (var h in hijos.ToList()) foreach (var t in h.Arbol()) yield return t; }
         public Transform Find(string nombre)
@@ -289,13 +281,10 @@ namespace UnityEngine
             set => localPosition = padre == null ? value : padre.InverseTransformPoint(value);
         }
         public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
 
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
         public Vector3 InverseTransformPoint(Vector3 p) => InverseTransformVector(p - position);
-        public Vector3 TransformVector(Vector3 v) => rotation * Vector3.Scale(lossyScale, v);
         public Vector3 InverseTransformVector(Vector3 v)
         {
             Vector3 s = lossyScale, r = Quaternion.Inverse(rotation) * v;

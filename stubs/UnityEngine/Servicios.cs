@@ -14,20 +14,19 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float timeSinceLevelLoad { get; internal set; }
-        public static int frameCount { get; private set; }
+        internal static int frameCount { get; private set; }
         public static float timeScale = 1f;
         internal static void Avanza(float dt)
         {
             frameCount++;
-            unscaledDeltaTime = dt; unscaledTime += dt;
+            unscaledTime += dt;
             deltaTime = dt * timeScale; time += deltaTime; timeSinceLevelLoad += deltaTime;
         }
-        internal static void Reinicia() { time = deltaTime = unscaledTime = unscaledDeltaTime = timeSinceLevelLoad = 0; frameCount = 0; timeScale = 1; }
+        internal static void Reinicia() { time = deltaTime = unscaledTime = timeSinceLevelLoad = 0; frameCount = 0; timeScale = 1; }
     }
 
-    public enum KeyCode { None = 0, Escape = 27, Space = 32, A = 97, F = 102 }
+    public enum KeyCode { None = 0, Escape = 27, F = 102 }
 
     public static class Input
     {
@@ -39,7 +38,7 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static string identifier = "com.ejemplo.carreracoches";
+        public static string identifier => "com.ejemplo.carreracoches";
         public static string persistentDataPath => Host.RutaDatos;
         public static void Quit() { Host.SalidaPedida = true; PlayerPrefs.Save(); }
         /// <summary>The platform's handler stands outside; the address is printed.</summary>
@@ -92,10 +91,8 @@ namespace UnityEngine
         public static void DeleteKey(string k) => Valores.Remove(k);
         public static int GetInt(string k, int porDefecto = 0) => Valores.TryGetValue(k, out var v) && v.ValueKind == JsonValueKind.Number && v.TryGetInt32(out int i) ? i : porDefecto;
         public static float GetFloat(string k, float porDefecto = 0f) => Valores.TryGetValue(k, out var v) && v.ValueKind == JsonValueKind.Number ? v.GetSingle() : porDefecto;
-        public static string GetString(string k, string porDefecto = "") => Valores.TryGetValue(k, out var v) && v.ValueKind == JsonValueKind.String ? v.GetString() : porDefecto;
         public static void SetInt(string k, int v) => Valores[k] = JsonSerializer.SerializeToElement(v);
         public static void SetFloat(string k, float v) => Valores[k] = JsonSerializer.SerializeToElement(v + 0.0);
-        public static void SetString(string k, string v) => Valores[k] = JsonSerializer.SerializeToElement(v);
         public static void Save()
         {
             Directory.CreateDirectory(Application.persistentDataPath);
@@ -111,7 +108,6 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        public static Texture2D whiteTexture => new Texture2D(4, 4) { name = "white" };
     }
 
     public static class Resources

@@ -13,7 +13,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> oyentes = new List<UnityAction>();
         public void AddListener(UnityAction a) => oyentes.Add(a);
-        public void RemoveListener(UnityAction a) => oyentes.Remove(a);
         public void RemoveAllListeners() => oyentes.Clear();
         public void Invoke() { foreach (UnityAction a in oyentes.ToArray()) a(); }
     }
