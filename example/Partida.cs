@@ -37,16 +37,14 @@ public static class Partida
 
     public static string Estado()
     {
-        UILabel tiempo = Busca<TiempoDisponible>()?.tiempoL;
-        CocheDamage damage = Busca<CocheDamage>();
-        ConducirCoche conducir = Busca<ConducirCoche>();
-        CarreraCoches carrera = Busca<CarreraCoches>();
-        string que = carrera == null ? "sin escena"
-            : carrera.TutoInicialGO.activeInHierarchy ? "tutorial"
-            : carrera.ResultadoFinalGO.activeInHierarchy ? "resultado " + carrera.distanciaFinalL.text
+        CarreraCoches c = Busca<CarreraCoches>();
+        if (c == null) return "sin escena";
+        string que = c.TutoInicialGO.activeInHierarchy ? "tutorial"
+            : c.ResultadoFinalGO.activeInHierarchy ? "resultado " + c.distanciaFinalL.text
             : "carrera";
         return string.Format(CultureInfo.InvariantCulture, "tiempo {0} distancia {1} daño {2:F2} velocidad {3:F0} {4}",
-            tiempo?.text, conducir?.distanciaL.text, damage?.GetComponent<UISprite>().fillAmount ?? 0f, ConducirCoche.veloPlayer, que);
+            c.tiempoDisponible.tiempoL.text, c.conducirCocheSC.distanciaL.text, c.cocheDamage.GetComponent<UISprite>().fillAmount,
+            ConducirCoche.veloPlayer, que);
     }
 
     static T Busca<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType(typeof(T)) as T;
