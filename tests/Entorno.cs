@@ -17,6 +17,7 @@ public abstract class Entorno : IDisposable
         Host.RutaDatos = Path.Combine(Path.GetTempPath(), "carreracoches-" + Guid.NewGuid().ToString("N"));
         Host.Reinicia(typeof(QSM).Assembly);
         UnityEngine.Random.InitState(7);
+        System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
         Console.SetOut(salida);
     }
 

@@ -61,8 +61,12 @@ namespace UnityEngine
             Llama("OnGUI");
             foreach (Coroutine c in Rutinas.ToList()) if (Viva(c) && c.Lista(true)) c.Avanza();
             Rutinas.RemoveAll(c => !Viva(c));
-            foreach (Object o in PorDestruir.ToList()) DestruyeAhora(o);
-            PorDestruir.Clear();
+            while (PorDestruir.Count > 0)
+            {
+                var lote = PorDestruir;
+                PorDestruir = new List<Object>();
+                foreach (Object o in lote) DestruyeAhora(o);
+            }
             SceneManager.AvanzaCargas();
             if (escenaPendiente >= 0) { int i = escenaPendiente; escenaPendiente = -1; CargaEscena(i); }
         }
@@ -85,7 +89,7 @@ namespace UnityEngine
             teclasAbajo = new HashSet<KeyCode>(); teclasArriba = new HashSet<KeyCode>(); pendientes = new HashSet<KeyCode>();
             Time.Reinicia(); PlayerPrefs.Reinicia(); Resources.Reinicia(); Physics2D.Reinicia(); GUI.Limpia();
             AudioListener.pause = false; AudioListener.volume = 1f; Localization.language = "English";
-            UICamera.Reinicia(); Social.Reinicia(); SceneManager.sceneLoaded = null;
+            UICamera.Reinicia(); UIButton.current = null; UIItemSlot.mDraggedItem = null; Social.Reinicia(); SceneManager.sceneLoaded = null;
             if (!iniciales.ContainsKey(juego)) iniciales[juego] = ValoresIniciales(juego);
             foreach (var (campo, valor) in iniciales[juego]) campo.SetValue(null, valor());
         }
