@@ -251,4 +251,36 @@ public class PruebasCarrera : Entorno
         Assert.False(QSM.loadingScreenGO.activeSelf);
         Assert.Equal(0f, Busca<CocheDamage>().damage);
     }
+
+    [Fact]
+    public void ElSpawnerQuitaElSegundoCocheDeUnCarrilYElQueLlegaFueraDeCarril()
+    {
+        spawner = Busca<CochesSpawner>();
+        spawner.StopCoroutine("TraficoSpawner");
+        CocheTrafico uno = PonCoche("Coche0", 68, CochesSpawner.spawnPosY, 120);
+        CocheTrafico dos = PonCoche("Coche1", 68, CochesSpawner.spawnPosY, 120);
+        Host.Cuadro(1f / 60f);
+        Assert.Equal(1, spawner.cochesEnTriggerFila[2]);
+        Assert.True(uno.gameObject.activeSelf ^ dos.gameObject.activeSelf);
+        CocheTrafico fuera = PonCoche("Coche2", 100, CochesSpawner.spawnPosY, 120);
+        Host.Cuadro(1f / 60f);
+        Assert.False(fuera.gameObject.activeSelf);
+        Assert.Equal(0, spawner.cochesEnTriggerFila[2]);
+    }
+
+    [Fact]
+    public void UnCocheQueQuedaMirandoAtrasNoVuelveASuCarril()
+    {
+        SinTrafico();
+        Empieza();
+        CocheTrafico otro = PonCoche("Coche0", 40, -300, 120);
+        Host.Espera(2f / 60f);
+        Coche.localPosition = new Vector3(-150, -300, 0);
+        otro.transform.rotation = Quaternion.Euler(0, 0, 150);
+        otro.transform.localPosition = new Vector3(100, -300, 0);
+        Host.Espera(4f);
+        Assert.True(otro.GetComponent<Rigidbody2D>().gravityScale > 0);
+        Assert.Equal(100f, otro.transform.localPosition.x);
+        Assert.Equal(150f, otro.transform.localEulerAngles.z, 0.1f);
+    }
 }
