@@ -103,7 +103,6 @@ namespace UnityEngine
         }
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
-        public Component GetComponent(Type t) => componentes.FirstOrDefault(c => t.IsInstanceOfType(c) && !c.destruido);
         public T GetComponent<T>() => componentes.OfType<T>().FirstOrDefault(c => !((c as Object)?.destruido ?? false));
         public T[] GetComponents<T>() => componentes.Where(c => !c.destruido).OfType<T>().ToArray();
         public T[] GetComponentsInChildren<T>(bool incluirInactivos = false)
@@ -138,7 +137,6 @@ namespace UnityEngine
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public new string name { get => gameObject.name; set => gameObject.name = value; }
         public bool CompareTag(string t) => gameObject.CompareTag(t);
-        public Component GetComponent(Type t) => gameObject.GetComponent(t);
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T[] GetComponentsInChildren<T>(bool incluirInactivos = false) => gameObject.GetComponentsInChildren<T>(incluirInactivos);
