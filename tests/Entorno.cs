@@ -46,6 +46,14 @@ public abstract class Entorno : IDisposable
         return go;
     }
 
+    /// <summary>A component on an inactive object, to wire before it is activated.</summary>
+    protected static T Con<T>(string nombre = "Objeto", Transform padre = null) where T : Component
+    {
+        GameObject go = Objeto(nombre, padre);
+        go.SetActive(false);
+        return go.AddComponent<T>();
+    }
+
     public virtual void Dispose()
     {
         Console.SetOut(consola);

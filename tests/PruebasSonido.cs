@@ -10,14 +10,6 @@ public class PruebasSonido : Entorno
     static AudioClip Clip(string nombre) => Resources.Load("Sonidos/" + nombre, typeof(AudioClip)) as AudioClip;
     int Veces(string texto) => salida.ToString().Split(texto).Length - 1;
 
-    static T Con<T>(string nombre = "Objeto") where T : Component
-    {
-        GameObject go = new GameObject(nombre);
-        go.SetActive(false);
-        T c = go.AddComponent<T>();
-        return c;
-    }
-
     [Fact]
     public void InicializaFuentesPoolYDiccionariosYAplicaLoGuardado()
     {

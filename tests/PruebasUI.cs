@@ -14,14 +14,6 @@ public class Receptor : MonoBehaviour
 /// <summary>The UI helpers, on objects built here as a scene would hold them.</summary>
 public class PruebasUI : Entorno
 {
-    /// <summary>A component on an inactive object, to wire before it is activated.</summary>
-    static T Con<T>(string nombre = "Objeto", Transform padre = null) where T : Component
-    {
-        GameObject go = Objeto(nombre, padre);
-        go.SetActive(false);
-        return go.AddComponent<T>();
-    }
-
     static void Clic(Component c) => c.SendMessage("OnClick");
 
     [Fact]
