@@ -60,7 +60,8 @@ public class UICamera : MonoBehaviour
         GameObject go = pulsado;
         pulsado = null;
         Evento(go, lastEventPosition, "OnPress", false);
-        if ((lastEventPosition - inicioPulsacion).x * (lastEventPosition - inicioPulsacion).x + (lastEventPosition - inicioPulsacion).y * (lastEventPosition - inicioPulsacion).y < 100f)
+        Vector2 movido = lastEventPosition - inicioPulsacion;
+        if (movido.x * movido.x + movido.y * movido.y < 100f)
             Evento(go, lastEventPosition, "OnClick");
     }
 

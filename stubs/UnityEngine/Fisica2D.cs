@@ -74,11 +74,8 @@ namespace UnityEngine
         static List<Collider2D> Activos() => Host.Objetos.Where(g => g.activeInHierarchy)
             .SelectMany(g => g.componentes.OfType<Collider2D>()).Where(c => c.enabled && !c.destruido).ToList();
 
-        static bool Solapan(Collider2D a, Collider2D b)
-        {
-            var (amin, amax) = a.Caja; var (bmin, bmax) = b.Caja;
-            return amin.x < bmax.x && bmin.x < amax.x && amin.y < bmax.y && bmin.y < amax.y;
-        }
+        static bool Solapan((Vector2 min, Vector2 max) a, (Vector2 min, Vector2 max) b) =>
+            a.min.x < b.max.x && b.min.x < a.max.x && a.min.y < b.max.y && b.min.y < a.max.y;
 
         internal static void Paso(float dt)
         {
@@ -90,15 +87,15 @@ namespace UnityEngine
                 if (rb.angularVelocity != 0) rb.transform.Rotate(0, 0, rb.angularVelocity * dt);
             }
 
-            List<Collider2D> activos = Activos();
+            // Each collider's rectangle and body are read once a frame, not once a pair.
+            var activos = Activos().Select(c => (c, caja: c.Caja, cuerpo: c.attachedRigidbody)).ToList();
             var ahora = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < activos.Count; i++)
                 for (int j = i + 1; j < activos.Count; j++)
                 {
-                    Collider2D a = activos[i], b = activos[j];
-                    Rigidbody2D ra = a.attachedRigidbody, rbb = b.attachedRigidbody;
-                    if ((ra == null && rbb == null) || (ra != null && ra == rbb)) continue;
-                    if (Solapan(a, b)) ahora.Add((a, b));
+                    var (a, b) = (activos[i], activos[j]);
+                    if ((a.cuerpo == null && b.cuerpo == null) || (a.cuerpo != null && a.cuerpo == b.cuerpo)) continue;
+                    if (Solapan(a.caja, b.caja)) ahora.Add((a.c, b.c));
                 }
             foreach (var par in tocando.Where(p => !ahora.Contains(p)).ToList()) Avisa(par, "Exit");
             foreach (var par in ahora.Where(p => !tocando.Contains(p)).ToList()) Avisa(par, "Enter");
