@@ -104,8 +104,17 @@ public static class EscenaCarrera
         cuerpo.gravityScale = 0;
         Caja(cocheGO, 90, 180, false);
         MiCoche miCoche = cocheGO.AddComponent<MiCoche>();
-        miCoche.chispasFXParentGO = Crea("Chispas", cocheGO.transform);
-        for (int i = 0; i < 3; i++) Crea("Chispa", miCoche.chispasFXParentGO.transform).SetActive(false);
+        // MiCoche places a spark with InverseTransformVector, with no translation: their parent stands
+        // at the origin. Each is a one-shot particle system that turns itself off when played.
+        miCoche.chispasFXParentGO = Crea("Chispas", r);
+        for (int i = 0; i < 3; i++)
+        {
+            GameObject chispa = Crea("Chispa", miCoche.chispasFXParentGO.transform);
+            ParticleSystem.MainModule principal = chispa.AddComponent<ParticleSystem>().main;
+            principal.duration = 0.5f;
+            principal.stopAction = ParticleSystemStopAction.Disable;
+            chispa.SetActive(false);
+        }
         miCoche.chispasBarreraGO = Crea("ChispasBarrera", cocheGO.transform, 45, 0);
         GameObject humo = Crea("Humo", cocheGO.transform, 0, 60);
         GameObject explosion = Crea("Explosion", cocheGO.transform);

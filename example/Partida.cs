@@ -14,19 +14,22 @@ public static class Partida
         string[] p = linea.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
         if (p.Length == 0) return null;
         string arg = p.Length > 1 ? p[1].Trim() : "";
+        float n = 0;
+        if ((p[0] == "espera" || p[0] == "pulsa" || p[0] == "mueve") && !float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out n))
+            return "Número no válido: " + arg;
         switch (p[0])
         {
-            case "espera": return Espera(Numero(arg));
-            case "pulsa": Pulsa(Numero(arg)); return null;
-            case "mueve": UICamera.Mueve(new Vector2(Numero(arg), EscenaCarrera.AlturaDedo)); return null;
+            case "espera": return Espera(n);
+            case "pulsa": Pulsa(n); return null;
+            case "mueve": UICamera.Mueve(new Vector2(n, EscenaCarrera.AlturaDedo)); return null;
             case "suelta": UICamera.Suelta(); return null;
             case "clic": return Clic(arg);
-            case "tecla": Tecla((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); return null;
+            case "tecla":
+                if (!Enum.TryParse(arg, true, out KeyCode k)) return "Tecla desconocida: " + arg;
+                Tecla(k); return null;
             default: return "Orden desconocida: " + p[0];
         }
     }
-
-    static float Numero(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
     /// <summary>Runs that many seconds of game time and tells how the race stands.</summary>
     public static string Espera(float segundos)

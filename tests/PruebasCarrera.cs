@@ -83,16 +83,31 @@ public class PruebasCarrera : Entorno
     [Fact]
     public void ElTraficoOcupaLosCarrilesConSusVelocidadesYVuelveAlDepositoAlPasar()
     {
+        // Traffic already runs behind the tutorial; the first press starts it again.
+        Host.Espera(1f);
         Empieza();
         float[] carriles = { -205f, -68f, 68f, 200f };
         float[] velocidades = { 350f, 250f, 120f, 10f };
         bool vistoVolver = false;
         var pasados = new System.Collections.Generic.HashSet<GameObject>();
+        int[] dobles = new int[4];
         for (int s = 0; s < 60; s++)
         {
             // Holds on, pressing again whenever a hit took control away.
             if (ConducirCoche.controla && !ConducirCoche.acelerando) Partida.Pulsa(360);
-            Host.Espera(0.1f);
+            for (int f = 0; f < 6; f++)
+            {
+                Host.Cuadro(1f / 60f);
+                vistoVolver |= pasados.Any(c => !c.activeSelf);
+                // Two cars in one lane of the spawn trigger last no longer than the frame the spawner needs.
+                for (int i = 0; i < 4; i++)
+                {
+                    int enTrigger = Busca<CochesSpawner>().cochesTrafico.Count(c => c.activeSelf && c.CompareTag("coche")
+                        && c.transform.localPosition.x == carriles[i] && Mathf.Abs(c.transform.localPosition.y - CochesSpawner.spawnPosY) < 190);
+                    dobles[i] = enTrigger > 1 ? dobles[i] + 1 : 0;
+                    Assert.True(dobles[i] <= 1, "dos coches en el carril " + i);
+                }
+            }
             var activos = Busca<CochesSpawner>().cochesTrafico.Where(c => c.activeSelf).ToList();
             foreach (GameObject c in activos)
             {
@@ -100,9 +115,6 @@ public class PruebasCarrera : Entorno
                 Assert.True(fila >= 0, "un coche fuera de carril: " + c.transform.localPosition.x);
                 Assert.Equal(velocidades[fila], c.GetComponent<CocheTrafico>().miVelo);
             }
-            foreach (float x in carriles)
-                Assert.True(activos.Count(c => c.transform.localPosition.x == x && c.transform.localPosition.y > CochesSpawner.spawnPosY - 100) <= 1);
-            vistoVolver |= pasados.Any(c => !c.activeSelf);
             pasados.UnionWith(activos.Where(c => c.transform.localPosition.y < -700));
             foreach (CocheEnContra e in Object.FindObjectsOfType(typeof(CocheEnContra)))
                 Assert.Equal(-345f, e.transform.localPosition.x);
@@ -119,7 +131,10 @@ public class PruebasCarrera : Entorno
         Host.Espera(2f / 60f);
         Assert.Equal(3f, Busca<CocheDamage>().damage);
         Assert.False(ConducirCoche.controla);
-        Assert.Single(GameObject.Find("Chispas").GetComponentsInChildren<Transform>().Skip(1));
+        // The spark shows at the contact point, within the car, and goes off on its own.
+        Transform chispa = Assert.Single(GameObject.Find("Chispas").GetComponentsInChildren<Transform>().Skip(1));
+        Assert.InRange(chispa.position.x - Coche.position.x, -45f, 45f);
+        Assert.InRange(chispa.position.y - Coche.position.y, -90f, 90f);
         Assert.Contains("Suena choque", salida.ToString());
         Assert.True(otro.GetComponent<Rigidbody2D>().gravityScale > 0);
         // Pushed aside by the hit, as the engine's physics would.
@@ -129,6 +144,7 @@ public class PruebasCarrera : Entorno
         otro.transform.localPosition = new Vector3(100, -300, 0);
 
         Host.Espera(1.5f);
+        Assert.False(chispa.gameObject.activeSelf);
         Assert.True(ConducirCoche.controla);
         Assert.True(Coche.rotation == Quaternion.identity);
         Host.Espera(2.5f);
@@ -227,6 +243,10 @@ public class PruebasCarrera : Entorno
     [Fact]
     public void EscapeTerminaYGuardaFMuestraLosCarriles()
     {
+        // A typing slip answers one line, and the run goes on.
+        Assert.Equal("Tecla desconocida: Space", Partida.Ejecuta("tecla Space"));
+        Assert.Equal("Número no válido: abc", Partida.Ejecuta("espera abc"));
+        Assert.Equal("Número no válido: ", Partida.Ejecuta("pulsa"));
         Partida.Ejecuta("tecla F");
         Assert.Equal(4, salida.ToString().Split('\n').Count(l => l.Trim() == "0" || l.Trim() == "1"));
         Partida.Ejecuta("tecla Escape");

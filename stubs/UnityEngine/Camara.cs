@@ -1,6 +1,6 @@
 // Stand-in for Unity's Camera (orthographic projection only), its immediate-mode GUI (which keeps
 // what the last OnGUI pass drew, so a fader's alpha or a progress text can be read), and the
-// ParticleSystem's emission switch.
+// ParticleSystem: its emission switch, and one play for its duration with a stop action.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -63,10 +63,24 @@ namespace UnityEngine
         public static void Label(Rect r, string texto) => Dibujado.Add(new Dibujo { rect = r, color = color, texto = texto });
     }
 
+    public enum ParticleSystemStopAction { None, Disable }
+
+    /// <summary>Plays once for its duration from when its object becomes active; then its stop
+    /// action Disable turns the object off.</summary>
     public class ParticleSystem : Component
     {
         public bool emitiendo = true;
+        internal float duracion = 5f, tiempo;
+        internal ParticleSystemStopAction accionAlParar;
         public EmissionModule emission => new EmissionModule(this);
+        public MainModule main => new MainModule(this);
+
+        internal void Avanza(float dt)
+        {
+            if (tiempo >= duracion) return;
+            tiempo += dt;
+            if (tiempo >= duracion && accionAlParar == ParticleSystemStopAction.Disable) gameObject.SetActive(false);
+        }
 
         /// <summary>A view of its system: writing enabled writes through to it.</summary>
         public struct EmissionModule
@@ -74,6 +88,15 @@ namespace UnityEngine
             readonly ParticleSystem sistema;
             internal EmissionModule(ParticleSystem s) { sistema = s; }
             public bool enabled { get => sistema.emitiendo; set => sistema.emitiendo = value; }
+        }
+
+        /// <summary>A view of its system: duration and stop action write through to it.</summary>
+        public struct MainModule
+        {
+            readonly ParticleSystem sistema;
+            internal MainModule(ParticleSystem s) { sistema = s; }
+            public float duration { get => sistema.duracion; set => sistema.duracion = value; }
+            public ParticleSystemStopAction stopAction { get => sistema.accionAlParar; set => sistema.accionAlParar = value; }
         }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for Unity's 2D physics, plain: bodies move under gravity and each frame the world
 // rectangles of active colliders are compared where one of the pair has a Rigidbody2D. An overlap
 // that begins or ends sends OnCollisionEnter2D/Exit2D, or OnTriggerEnter2D/Exit2D where one is a
-// trigger, to both objects. There is no collision response. Also the 3D Collider and BoxCollider
+// trigger, to both objects; an object that goes inactive ends its contacts at once. There is no
+// collision response. Also the 3D Collider and BoxCollider
 // that the NGUI buttons carry.
 using System;
 using System.Collections.Generic;
@@ -97,9 +98,19 @@ namespace UnityEngine
                     if ((a.cuerpo == null && b.cuerpo == null) || (a.cuerpo != null && a.cuerpo == b.cuerpo)) continue;
                     if (Solapan(a.caja, b.caja)) ahora.Add((a.c, b.c));
                 }
-            foreach (var par in tocando.Where(p => !ahora.Contains(p)).ToList()) Avisa(par, "Exit");
-            foreach (var par in ahora.Where(p => !tocando.Contains(p)).ToList()) Avisa(par, "Enter");
+            var antes = tocando;
             tocando = ahora;
+            foreach (var par in antes.Where(p => !ahora.Contains(p)).ToList()) Avisa(par, "Exit");
+            // A pair that a message ended meanwhile (its object went inactive) enters no more.
+            foreach (var par in ahora.Where(p => !antes.Contains(p)).ToList()) if (tocando.Contains(par)) Avisa(par, "Enter");
+        }
+
+        /// <summary>As Unity does, an object that goes inactive ends its colliders' contacts at once:
+        /// the exit goes to the other side, and once active again its colliders enter afresh.</summary>
+        internal static void Suelta(GameObject go)
+        {
+            foreach (var par in tocando.Where(p => p.Item1.gameObject == go || p.Item2.gameObject == go).ToList())
+                if (tocando.Remove(par)) Avisa(par, "Exit");
         }
 
         static void Avisa((Collider2D a, Collider2D b) par, string cuando)

@@ -57,6 +57,7 @@ namespace UnityEngine
             Llama("Update");
             foreach (Coroutine c in Rutinas.ToList()) if (Viva(c) && c.Lista(false)) c.Avanza();
             Llama("LateUpdate");
+            foreach (ParticleSystem ps in Objetos.Where(g => g.activeInHierarchy).SelectMany(g => g.componentes.OfType<ParticleSystem>()).ToList()) ps.Avanza(Time.deltaTime);
             GUI.Limpia();
             Llama("OnGUI");
             foreach (Coroutine c in Rutinas.ToList()) if (Viva(c) && c.Lista(true)) c.Avanza();
@@ -156,7 +157,9 @@ namespace UnityEngine
                     if (go.despachado != real) break;
                     if (c is MonoBehaviour mb) { if (real) Activa(mb); else Desactiva(mb); }
                     else if (c is Behaviour b && b.enabled) { if (real) b.AlActivar(); else b.AlDesactivar(); }
+                    else if (c is ParticleSystem ps && real) ps.tiempo = 0;
                 }
+                if (!real) Physics2D.Suelta(go);
             }
         }
 
