@@ -88,7 +88,7 @@ public class ContarPuntuacionFX : MonoBehaviour {
 				if (numero == Numero._int) {
 					miL.text = floatLerp.ToString ("#,0");
 				} else if (numero == Numero._float) {
-					miL.text = floatLerp.ToString ("#,0");
+					miL.text = floatLerp.ToString ("F" + decimales.ToString());
 				} else if (numero == Numero._long) {
 					miL.text = floatLerp.ToString ("#,0");
 				}

@@ -274,7 +274,7 @@ public class QSM : MonoBehaviour
     {
         SceneManager.sceneLoaded += OnEscenaCargada;
     }
-    void Disable()
+    void OnDisable()
     {
         SceneManager.sceneLoaded -= OnEscenaCargada;
     }
@@ -625,6 +625,8 @@ public class QSM : MonoBehaviour
             unAS.spatialBlend = 1;
         }
         unAS.clip = loopsDict[t].clip;
+        // Scales the sound volume by vol, as PlayOneShot does for the pooled one-shots.
+        unAS.volume = vol * soundVol;
         unAS.Stop();
         unAS.Play();
 
@@ -713,8 +715,7 @@ public class QSM : MonoBehaviour
 
         if (unAC != null)
         {
-            // Plays at volume 1; the vol argument is not applied on this path.
-            unAS.PlayOneShot(unAC, 1f);
+            unAS.PlayOneShot(unAC, vol);
         }
 
         // Waits on the slot that was finally chosen. If all three slots are null, reading its
@@ -1313,7 +1314,8 @@ public class QSM : MonoBehaviour
         float rate = 1f / fadeTime;
 
         //Esta música la paramos cuando llegamos a t=1 (donde va a volume=0) con lo que debe continuar mientras estemos en el where o estemos en Pause
-        while (t < 1f && (where == dondeEmpiezoElFadeOut || where == Where.Pause))
+        //OtherMusic suena en la AudioSource del menú, así que cuenta como el where del menú
+        while (t < 1f && (where == dondeEmpiezoElFadeOut || where == Where.Pause || (where == Where.OtherMusic && dondeEmpiezoElFadeOut == Where.Menu)))
         {
             t += Time.deltaTime * rate;
             theOtherAS.volume = Mathf.Lerp(desdeVolumen, 0, t);
@@ -1382,8 +1384,8 @@ public class QSM : MonoBehaviour
         float t = 0f;
         float rate = 1f / fadeTime;
 
-        //Esta música se sube mientras estemos en el where o estemos en Pause
-        while (t < 1f && (where == dondeEmpiezoElFadeIn || where == Where.Pause))
+        //Esta música se sube mientras estemos en el where o estemos en Pause (OtherMusic cuenta como el del menú)
+        while (t < 1f && (where == dondeEmpiezoElFadeIn || where == Where.Pause || (where == Where.OtherMusic && dondeEmpiezoElFadeIn == Where.Menu)))
         {
             t += Time.deltaTime * rate;
             miAS.volume = Mathf.Lerp(desdeVolumen, hastaVolumen, t);
@@ -1542,6 +1544,7 @@ public class QSM : MonoBehaviour
         }
 
         AudioSource unLoopAS = loopsDict[t];
+        unLoopAS.gameObject.SetActive(true);
         unLoopAS.Stop();
         unLoopAS.Play();
         qsm.StartCoroutine(qsm.AudioFadeIn_IE(unLoopAS, duracion));
@@ -1780,7 +1783,7 @@ public class QSM : MonoBehaviour
             }
             else if (where == Where.Menu && !menuMusicAS.isPlaying)
             {
-                QSM_Menu_OnClick miMenuScriptObj = FindObjectOfType(typeof(QSM_Menu_OnClick)) as QSM_Menu_OnClick;
+                QSM_Menu miMenuScriptObj = FindObjectOfType(typeof(QSM_Menu)) as QSM_Menu;
                 if (!miMenuScriptObj.songAlAzar)
                 {
                     if (miMenuScriptObj.song != null)

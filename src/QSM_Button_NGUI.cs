@@ -42,7 +42,8 @@ public class QSM_Button_NGUI : MonoBehaviour {
         current = null;
         
         if (duracion != 0) {
-            if (miTC != null) miTC.enabled = false;
+            // A click during a flash starts again from the button's own colour, not the mid-flash one.
+            if (miTC != null && miTC.enabled) { miTC.enabled = false; miSP.color = toColor; }
             // Near-white sprites flash brighter, so the change stays visible; all others flash
             // darker.
             if (miSP.color.r > .95f && miSP.color.g > .95f & miSP.color.b > .95f) {
@@ -52,7 +53,7 @@ public class QSM_Button_NGUI : MonoBehaviour {
 				fromColor = new Color (miSP.color.r - claridad, miSP.color.g - claridad, miSP.color.b - claridad, 1);
 				toColor = miSP.color;
 			}
-			// The tween ends on the current colour, so repeated clicks do not drift the tint.
+			// The tween ends on the button's own colour, so repeated clicks do not drift the tint.
 			miTC = TweenColor.Begin (gameObject, duracion, toColor);
 			miTC.from = fromColor;
 			miTC.method = UITweener.Method.EaseOut;

@@ -62,7 +62,10 @@ public class QSM_PoolManager : MonoBehaviour {
 		// Fully 3D with linear rolloff, so volume depends on distance to the listener.
 		pooledAS.spatialBlend = 1;
 		pooledAS.rolloffMode = AudioRolloffMode.Linear;
+		pooledAS.volume = QSM.soundVol;
         pooledGO.transform.parent = QSM.audioSourcesT;
+		// QSM.todasLasAudioSources debe actualizarse con cada AudioSource que se añade en caliente.
+		QSM.todasLasAudioSources = QSM.audioSourcesT.GetComponentsInChildren<AudioSource>(true);
 		// Created inactive so it counts as free until Spawn hands it out.
 		pooledGO.SetActive (false);
 		pooledGOList.Add (pooledGO);

@@ -42,8 +42,7 @@ public class QSM_Populate_NGUIButtons : MonoBehaviour {
         
         // 1. buscamos el button más grande y pequeño entre los que quedan
         float elMayor = 0f, elMenor = 0f;
-        // Because primero starts false, the seeding branch never runs, so elMenor stays 0.
-        bool primero = false;
+        bool primero = true;
         foreach (GameObject btnGO in buscaEntreLosGO) {
             float areaRT;
             UISprite perfectRT = btnGO.GetComponent <UISprite>();
@@ -62,9 +61,9 @@ public class QSM_Populate_NGUIButtons : MonoBehaviour {
                 elMenor = areaRT;
                 primero = false;
             } else if (areaRT > elMayor) elMayor = areaRT;
-            else if (areaRT < elMenor) elMayor = areaRT;
+            else if (areaRT < elMenor) elMenor = areaRT;
         }
-        // Midpoint of the range; with a low of 0 and a high of 5000, areas from 2500 up count as
+        // Midpoint of the range; with a low of 1000 and a high of 5000, areas from 3000 up count as
         // big.
         float mitadDeAmbos = (elMayor - elMenor) / 2 + elMenor;
         

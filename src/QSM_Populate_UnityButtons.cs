@@ -37,9 +37,7 @@ public class QSM_Populate_UnityButtons : MonoBehaviour {
         
         // 1. buscamos el button más grande y pequeño entre los que quedan
         float elMayor = 0f, elMenor = 0f;
-        // Because primero starts false, the seeding branch never runs, so elMenor stays 0 and the
-        // range runs from 0.
-        bool primero = false;
+        bool primero = true;
         foreach (GameObject btnGO in buscaEntreLosGO) {
             RectTransform perfectRT = btnGO.GetComponent <RectTransform>();
             // Area uses sizeDelta, so stretched anchors can give zero or negative sizes here.
@@ -50,9 +48,9 @@ public class QSM_Populate_UnityButtons : MonoBehaviour {
                 elMenor = areaRT;
                 primero = false;
             } else if (areaRT > elMayor) elMayor = areaRT;
-            else if (areaRT < elMenor) elMayor = areaRT;
+            else if (areaRT < elMenor) elMenor = areaRT;
         }
-        // Midpoint of the range: with a low of 0 and a high of 200, buttons with area 100 or more
+        // Midpoint of the range: with a low of 100 and a high of 300, buttons with area 200 or more
         // count as big.
         float mitadDeAmbos = (elMayor - elMenor) / 2 + elMenor;
         

@@ -23,10 +23,10 @@ public class RateUs : MonoBehaviour {
 		if(PlayerPrefs.GetInt("RateUs_NoVolverAPreguntar") == 0) {
 			if(Q.appUsos == 1) { //Primer uso, a los segundosPrimerUso segundos 
 				yield return new WaitForSeconds(segundosPrimerUso);
-				Q.ff.InstPanel("RateUs");
+				if(PlayerPrefs.GetInt("RateUs_NoVolverAPreguntar") == 0) Q.ff.InstPanel("RateUs"); //un "nunca" durante la espera también cuenta
 			} else if(Q.appUsos % cadaCuantosUsos == 0) { //Resto de usos, a los 60 segundos
 				yield return new WaitForSeconds(60);
-				Q.ff.InstPanel("RateUs");
+				if(PlayerPrefs.GetInt("RateUs_NoVolverAPreguntar") == 0) Q.ff.InstPanel("RateUs");
 			}
 		}
 	}

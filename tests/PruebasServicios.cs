@@ -137,10 +137,19 @@ public class PruebasServicios : Entorno
         Host.Espera(59.9f);
         Assert.Null(GameObject.Find("RateUs"));
         Host.Espera(0.2f);
+        Assert.Null(Partida.Clic("MasTarde"));
+
+        // "Never" in the result panel's prompt while the timer waits stops the timed prompt too.
+        Relanza();
+        Q.rateUs.cadaCuantosUsos = 2;
+        Host.Espera(30f);
+        Assert.True(Q.rateUs.MostrarRateUs_SiProcede());
         Assert.Null(Partida.Clic("Nunca"));
         Host.Espera(0.1f);
         Assert.Null(GameObject.Find("RateUs"));
         Assert.Equal(1, PlayerPrefs.GetInt("RateUs_NoVolverAPreguntar"));
+        Host.Espera(30f);
+        Assert.Null(GameObject.Find("RateUs"));
         Assert.False(Q.rateUs.MostrarRateUs_SiProcede());
     }
 

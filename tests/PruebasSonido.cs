@@ -61,6 +61,12 @@ public class PruebasSonido : Entorno
         Assert.True(enSitio.isPlaying && enSitio.loop);
         Assert.Equal(1f, enSitio.spatialBlend);
         Assert.Equal(donde, enSitio.transform.position);
+        // Pooled sounds keep their volume: a one-shot scales it, a loop's source takes it times the sound volume.
+        QSM.Play("steps", donde, 0.3f);
+        Assert.Matches(@"Suena steps[123] \(PooledAS\) x0\.3", salida.ToString());
+        QSM.SoundVolume(0.5f);
+        QSM.Play("engine", donde, 0.3f);
+        Assert.Equal(0.15f, QSM.poolManager.pooledGOList[3].GetComponent<AudioSource>().volume, 0.001f);
         Host.Espera(2.1f);
         Assert.False(agudo.gameObject.activeSelf);
         QSM.Stop("house1", donde);
@@ -100,11 +106,27 @@ public class PruebasSonido : Entorno
         Host.AgregaEscena("Otra", () => new GameObject("Suelo"));
         QSM.PlayGameMusic(Clip("juego1"));
         QSM.Play("house1");
+        // An eleventh pooled sound grows the pool of ten: the new source follows the sound volume and stops too.
+        QSM.SoundVolume(0.5f);
+        for (int i = 0; i < 10; i++) QSM.Play("engine", new Vector3(i + 1, 0, 0));
+        QSM.Play("voice1", new Vector3(11, 0, 0));
+        AudioSource nueva = QSM.poolManager.pooledGOList[10].GetComponent<AudioSource>();
+        Assert.Equal(0.5f, nueva.volume);
+        QSM.SoundVolume(0.25f);
+        Assert.Equal(0.25f, nueva.volume);
         Host.Espera(0.1f);
         SceneManager.LoadScene("Otra");
         Host.Espera(0.1f);
         Assert.True(QSM.gameMusicAS.isPlaying);
         Assert.False(QSM.IsLoopPlaying("house1"));
+        Assert.False(nueva.gameObject.activeSelf);
+
+        // Disabled, the manager no longer hears scene loads.
+        QSM.qsm.enabled = false;
+        QSM.Play("house1");
+        SceneManager.LoadScene("Otra");
+        Host.Espera(0.1f);
+        Assert.True(QSM.IsLoopPlaying("house1"));
     }
 
     [Fact]
@@ -132,8 +154,10 @@ public class PruebasSonido : Entorno
         Host.Espera(0.15f);
         Assert.False(QSM.loopsDict["house1"].gameObject.activeSelf);
 
+        QSM.Stop("engine");
         QSM.PlayLoopWithFadeIn("engine", 1f);
         Host.Espera(0.5f);
+        Assert.True(QSM.IsLoopPlaying("engine"));
         Assert.Equal(0.5f, QSM.loopsDict["engine"].volume, 0.05f);
         QSM.StopLoopWithFadeOut("engine", 0.5f);
         Host.Espera(0.55f);
@@ -180,6 +204,19 @@ public class PruebasSonido : Entorno
         Assert.Equal("menu2", QSM.menuMusicAS.clip.name);
         QSM.StopMusic();
         Assert.False(QSM.menuMusicAS.isPlaying || QSM.gameMusicAS.isPlaying);
+
+        // From the game, the other music fades in on the menu source while the game song fades out.
+        juego.SendMessage("OnClick");
+        Host.Espera(1.1f);
+        otra.gameObject.SetActive(false);
+        otra.gameObject.SetActive(true);
+        Host.Espera(0.5f);
+        Assert.True(QSM.gameMusicAS.isPlaying);
+        Assert.InRange(QSM.gameMusicAS.volume, 0.2f, 0.8f);
+        Assert.InRange(QSM.menuMusicAS.volume, 0.2f, 0.8f);
+        Host.Espera(0.6f);
+        Assert.False(QSM.gameMusicAS.isPlaying);
+        Assert.Equal(QSM.musicVol, QSM.menuMusicAS.volume);
     }
 
     [Fact]
@@ -214,6 +251,8 @@ public class PruebasSonido : Entorno
     [Fact]
     public void LosBotonesDeMusicaYSonidoCambianGuardanYMuestranElEstado()
     {
+        // In a menu scene, music back on starts the menu's music again.
+        Con<QSM_Menu>("Menu").gameObject.SetActive(true);
         QSM_MusicOnOff musica = Con<QSM_MusicOnOff>("Musica");
         Button boton = musica.gameObject.AddComponent<Button>();
         Image imagen = musica.gameObject.AddComponent<Image>();
@@ -238,6 +277,8 @@ public class PruebasSonido : Entorno
         Assert.True(QSM.music);
         Assert.Equal(1, PlayerPrefs.GetInt("QSM_music"));
         Assert.Equal(Color.white, sprite.color);
+        Host.Cuadro(1f / 60f);
+        Assert.True(QSM.menuMusicAS.isPlaying);
 
         QSM_SoundOnOff sonido = Con<QSM_SoundOnOff>("Sonido");
         Button botonSonido = sonido.gameObject.AddComponent<Button>();
@@ -387,6 +428,8 @@ public class PruebasSonido : Entorno
         Assert.Equal(1, llamadas);
         Host.Cuadro(1f / 60f);
         Assert.InRange(sprite.color.r, 0.35f, 0.45f);
+        // A click during the flash flashes again from the button's own colour.
+        boton.SendMessage("OnClick");
         Host.Espera(0.5f);
         Assert.Equal(new Color(0.5f, 0.5f, 0.5f, 1f), sprite.color);
         Assert.False(boton.GetComponent<TweenColor>().enabled);
@@ -396,13 +439,14 @@ public class PruebasSonido : Entorno
     public void PopulateDaUnSonidoGrandeOPequenoACadaBotonSinUno()
     {
         QSM.Initialize();
-        foreach (var (nombre, ancho, alto) in new[] { ("Grande", 300f, 100f), ("Pequeno", 60f, 40f) })
+        // The areas run from 12400 to 20000: 16000 is below the midpoint, 16200.
+        foreach (var (nombre, ancho, alto) in new[] { ("Grande", 200f, 100f), ("Medio", 160f, 100f), ("Pequeno", 124f, 100f) })
         {
             GameObject go = new GameObject(nombre, typeof(RectTransform));
             ((RectTransform)go.transform).sizeDelta = new Vector2(ancho, alto);
             go.AddComponent<Button>();
         }
-        foreach (var (nombre, ancho, alto) in new[] { ("GrandeNGUI", 300, 100), ("PequenoNGUI", 60, 40) })
+        foreach (var (nombre, ancho, alto) in new[] { ("GrandeNGUI", 200, 100), ("MedioNGUI", 160, 100), ("PequenoNGUI", 124, 100) })
         {
             GameObject go = new GameObject(nombre);
             UISprite s = go.AddComponent<UISprite>();
@@ -415,7 +459,8 @@ public class PruebasSonido : Entorno
 
         new GameObject("Poblador").AddComponent<QSM_PopulateButtonSound>();
         Assert.Equal(QSM.sonidosBoton[1], GameObject.Find("Grande").GetComponent<QSM_PlaySound>().nombre);
-        Assert.Equal(QSM.sonidosBoton[2], GameObject.Find("Pequeno").GetComponent<QSM_PlaySound>().nombre);
+        Assert.Equal(QSM.sonidosBoton[2], GameObject.Find("Medio").GetComponent<QSM_PlaySound>().nombre);
+        Assert.Equal(QSM.sonidosBoton[2], GameObject.Find("MedioNGUI").GetComponent<QSM_PlaySound>().nombre);
         Assert.Equal(QSM.sonidosBoton[1], GameObject.Find("GrandeNGUI").GetComponent<QSM_PlaySound>().nombre);
         Assert.Equal(QSM_PlaySound.Lista.Buttons, GameObject.Find("PequenoNGUI").GetComponent<QSM_PlaySound>().lista);
         Assert.Equal(QSM.sonidosBoton[2], GameObject.Find("PequenoNGUI").GetComponent<QSM_PlaySound>().nombre);

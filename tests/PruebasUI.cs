@@ -199,7 +199,9 @@ public class PruebasUI : Entorno
         Assert.Equal(inicio, cuenta.GetComponent<UILabel>().text);
         Host.Espera(0.7f);
         Assert.True(QSM.IsLoopPlaying("conteoPuntos"));
-        Assert.NotEqual(inicio, cuenta.GetComponent<UILabel>().text);
+        string contando = cuenta.GetComponent<UILabel>().text;
+        Assert.NotEqual(inicio, contando);
+        Assert.Equal(final.Contains('.'), contando.Contains('.'));
         Host.Espera(0.6f);
         Assert.Equal(final, cuenta.GetComponent<UILabel>().text);
         Assert.False(QSM.IsLoopPlaying("conteoPuntos"));

@@ -1,5 +1,5 @@
 // Stand-in for Unity's audio: AudioSource plays in game time (no sound leaves the machine: each clip
-// that starts writes one line to standard output), AudioClip (name and length, from a WAV header or
+// that starts writes one line to standard output, with a one-shot's volume scale), AudioClip (name and length, from a WAV header or
 // AudioClip.Create), AudioListener and AudioLowPassFilter.
 using System;
 
@@ -72,9 +72,11 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip c) => PlayOneShot(c, 1f);
         public void PlayOneShot(AudioClip c, float volumeScale)
         {
-            if (isActiveAndEnabled && c != null) Suena(c);
+            if (isActiveAndEnabled && c != null) Suena(c, volumeScale);
         }
-        void Suena(AudioClip c) => Console.WriteLine("Suena " + c.name + " (" + gameObject.name + ")");
+        /// <summary>A one-shot's volume scale other than 1 follows the source's name.</summary>
+        void Suena(AudioClip c, float escala = 1f) =>
+            Console.WriteLine("Suena " + c.name + " (" + gameObject.name + ")" + (escala != 1f ? " x" + escala.ToString(System.Globalization.CultureInfo.InvariantCulture) : ""));
 
         internal override void AlActivar() { if (playOnAwake && clip != null) Play(); }
         internal override void AlDesactivar() => sonando = false;
