@@ -91,6 +91,7 @@ public class PruebasCarrera : Entorno
         bool vistoVolver = false;
         var pasados = new System.Collections.Generic.HashSet<GameObject>();
         int[] dobles = new int[4];
+        GameObject[] trafico = Busca<CochesSpawner>().cochesTrafico;
         for (int s = 0; s < 60; s++)
         {
             // Holds on, pressing again whenever a hit took control away.
@@ -102,13 +103,13 @@ public class PruebasCarrera : Entorno
                 // Two cars in one lane of the spawn trigger last no longer than the frame the spawner needs.
                 for (int i = 0; i < 4; i++)
                 {
-                    int enTrigger = Busca<CochesSpawner>().cochesTrafico.Count(c => c.activeSelf && c.CompareTag("coche")
+                    int enTrigger = trafico.Count(c => c.activeSelf && c.CompareTag("coche")
                         && c.transform.localPosition.x == carriles[i] && Mathf.Abs(c.transform.localPosition.y - CochesSpawner.spawnPosY) < 190);
                     dobles[i] = enTrigger > 1 ? dobles[i] + 1 : 0;
                     Assert.True(dobles[i] <= 1, "dos coches en el carril " + i);
                 }
             }
-            var activos = Busca<CochesSpawner>().cochesTrafico.Where(c => c.activeSelf).ToList();
+            var activos = trafico.Where(c => c.activeSelf).ToList();
             foreach (GameObject c in activos)
             {
                 int fila = System.Array.IndexOf(carriles, c.transform.localPosition.x);

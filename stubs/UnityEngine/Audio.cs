@@ -1,6 +1,6 @@
 // Stand-in for Unity's audio: AudioSource plays in game time (no sound leaves the machine: each clip
-// that starts writes one line to standard output, with a one-shot's volume scale), AudioClip (name and length, from a WAV header or
-// AudioClip.Create), AudioListener and AudioLowPassFilter.
+// that starts writes one line to standard output, with a one-shot's volume scale), AudioClip (name
+// and length, from a WAV header or AudioClip.Create), AudioListener and AudioLowPassFilter.
 using System;
 
 namespace UnityEngine

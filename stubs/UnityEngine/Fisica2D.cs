@@ -2,8 +2,7 @@
 // rectangles of active colliders are compared where one of the pair has a Rigidbody2D. An overlap
 // that begins or ends sends OnCollisionEnter2D/Exit2D, or OnTriggerEnter2D/Exit2D where one is a
 // trigger, to both objects; an object that goes inactive ends its contacts at once. There is no
-// collision response. Also the 3D Collider and BoxCollider
-// that the NGUI buttons carry.
+// collision response. Also the 3D Collider and BoxCollider that the NGUI buttons carry.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -72,15 +71,14 @@ namespace UnityEngine
         static HashSet<(Collider2D, Collider2D)> tocando = new HashSet<(Collider2D, Collider2D)>();
         internal static void Reinicia() => tocando = new HashSet<(Collider2D, Collider2D)>();
 
-        static List<Collider2D> Activos() => Host.Objetos.Where(g => g.activeInHierarchy)
-            .SelectMany(g => g.componentes.OfType<Collider2D>()).Where(c => c.enabled && !c.destruido).ToList();
+        static List<Collider2D> Activos() => Host.Activos<Collider2D>().Where(c => c.enabled && !c.destruido).ToList();
 
         static bool Solapan((Vector2 min, Vector2 max) a, (Vector2 min, Vector2 max) b) =>
             a.min.x < b.max.x && b.min.x < a.max.x && a.min.y < b.max.y && b.min.y < a.max.y;
 
         internal static void Paso(float dt)
         {
-            foreach (Rigidbody2D rb in Host.Objetos.Where(g => g.activeInHierarchy).SelectMany(g => g.componentes.OfType<Rigidbody2D>()).ToList())
+            foreach (Rigidbody2D rb in Host.Activos<Rigidbody2D>())
             {
                 if (rb.isKinematic) continue;
                 rb.velocity = rb.velocity + gravity * (rb.gravityScale * dt);

@@ -51,13 +51,13 @@ namespace UnityEngine
             teclasAbajo = pendientes;
             pendientes = new HashSet<KeyCode>();
 
-            foreach (MonoBehaviour mb in Activos())
+            foreach (MonoBehaviour mb in Activos<MonoBehaviour>())
                 if (!mb.iniciado && mb.despierto && mb.enCurso && mb.gameObject.activeInHierarchy) { mb.iniciado = true; mb.Mensaje("Start"); }
             Physics2D.Paso(Time.deltaTime);
             Llama("Update");
             foreach (Coroutine c in Rutinas.ToList()) if (Viva(c) && c.Lista(false)) c.Avanza();
             Llama("LateUpdate");
-            foreach (ParticleSystem ps in Objetos.Where(g => g.activeInHierarchy).SelectMany(g => g.componentes.OfType<ParticleSystem>()).ToList()) ps.Avanza(Time.deltaTime);
+            foreach (ParticleSystem ps in Activos<ParticleSystem>()) ps.Avanza(Time.deltaTime);
             GUI.Limpia();
             Llama("OnGUI");
             foreach (Coroutine c in Rutinas.ToList()) if (Viva(c) && c.Lista(true)) c.Avanza();
@@ -119,12 +119,13 @@ namespace UnityEngine
 
         internal static bool Viva(Coroutine c) => !c.terminada && c.duenio && c.duenio.gameObject.activeInHierarchy;
 
-        static IEnumerable<MonoBehaviour> Activos() =>
-            Objetos.Where(g => g.activeInHierarchy).SelectMany(g => g.componentes.OfType<MonoBehaviour>()).ToList();
+        /// <summary>The components of that type on active objects, as a list taken now.</summary>
+        internal static List<T> Activos<T>() =>
+            Objetos.Where(g => g.activeInHierarchy).SelectMany(g => g.componentes.OfType<T>()).ToList();
 
         static void Llama(string mensaje)
         {
-            foreach (MonoBehaviour mb in Activos())
+            foreach (MonoBehaviour mb in Activos<MonoBehaviour>())
                 if (mb.iniciado && mb.enCurso && !mb.destruido && mb.gameObject.activeInHierarchy && mb.Tiene(mensaje)) mb.Mensaje(mensaje);
         }
 
