@@ -187,14 +187,16 @@ public class CocheTrafico : MonoBehaviour
         while (t < 1f)
         {
 
-            // The last step leaves t just under 1, so the car can end a little off filaPosX, and
-            // the spawner's exact-match lane checks would then miss it.
+            // The last step leaves t just under 1, so the exact lane X is set after the loop for
+            // the spawner's exact-match lane checks.
             miX = Mathf.Lerp(xDesde, filaMasCercanaPosX, t);
 
             t += velocidadHaciaElCarril * Time.deltaTime;
 
             yield return null;
         }
+
+        miX = filaMasCercanaPosX;
 
     }
 

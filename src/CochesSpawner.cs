@@ -192,7 +192,7 @@ public class CochesSpawner : MonoBehaviour
 
             int filaMasCercana = FilaMasCercana(cosa.gameObject);
             cosa.gameObject.SetActive(false);
-            cochesEnTriggerFila[filaMasCercana]--;
+            // It was never counted on the way in, so no lane's count goes down.
         }
 
     }

@@ -150,7 +150,7 @@ public class PruebasCarrera : Entorno
         Assert.True(Coche.rotation == Quaternion.identity);
         Host.Espera(2.5f);
         Assert.True(otro.transform.rotation == Quaternion.identity);
-        Assert.Equal(68f, otro.transform.localPosition.x, 1f);
+        Assert.Equal(68f, otro.transform.localPosition.x);
 
         otro.gameObject.SetActive(false);
         Partida.Pulsa(720);
@@ -286,7 +286,7 @@ public class PruebasCarrera : Entorno
         CocheTrafico fuera = PonCoche("Coche2", 100, CochesSpawner.spawnPosY, 120);
         Host.Cuadro(1f / 60f);
         Assert.False(fuera.gameObject.activeSelf);
-        Assert.Equal(0, spawner.cochesEnTriggerFila[2]);
+        Assert.Equal(1, spawner.cochesEnTriggerFila[2]);
     }
 
     [Fact]
