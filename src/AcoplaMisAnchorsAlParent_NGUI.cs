@@ -14,15 +14,15 @@ public class AcoplaMisAnchorsAlParent_NGUI : MonoBehaviour {
 		// Looks up to four levels above for the first parent with a UIPanel.
 		if(transform.parent != null && transform.parent.GetComponent<UIPanel>() != null) {  //el sprite tiene un panel de layer superior
 			panelPadre = transform.parent;
-		} else if (transform.parent.transform.parent.transform != null && transform.parent.transform.parent.transform.GetComponent<UIPanel>() != null) {  //el sprite tiene una estructura de item + panel de layer superior
+		} else if (transform.parent?.transform.parent?.transform != null && transform.parent.transform.parent.transform.GetComponent<UIPanel>() != null) {  //el sprite tiene una estructura de item + panel de layer superior
 			panelPadre = transform.parent.transform.parent.transform;
-		} else if (transform.parent.transform.parent.transform.parent.transform != null && transform.parent.transform.parent.transform.parent.transform.GetComponent<UIPanel>() != null) {  //el sprite tiene una jerarquía de spriteNGUI + item + panel de layer superior
+		} else if (transform.parent?.transform.parent?.transform.parent?.transform != null && transform.parent.transform.parent.transform.parent.transform.GetComponent<UIPanel>() != null) {  //el sprite tiene una jerarquía de spriteNGUI + item + panel de layer superior
 			panelPadre = transform.parent.transform.parent.transform.parent.transform;
-		} else if (transform.parent.transform.parent.transform.parent.transform.parent.transform != null && transform.parent.transform.parent.transform.parent.transform.parent.transform.GetComponent<UIPanel>() != null) {  //el sprite tiene una jerarquía de spriteNGUI + item + slot + panel de layer superior
+		} else if (transform.parent?.transform.parent?.transform.parent?.transform.parent?.transform != null && transform.parent.transform.parent.transform.parent.transform.parent.transform.GetComponent<UIPanel>() != null) {  //el sprite tiene una jerarquía de spriteNGUI + item + slot + panel de layer superior
 			panelPadre = transform.parent.transform.parent.transform.parent.transform.parent.transform;
 		}
 		// With no panel found, the anchors are left unchanged.
-		AcoplarseA(panelPadre, UIRect.AnchorUpdate.OnStart);
+		AcoplarseA(panelPadre, ejecutarloEn);
 	}
 
 	void AcoplarseA(Transform t, UIRect.AnchorUpdate cuandoEjecutarse){

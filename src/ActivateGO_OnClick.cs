@@ -18,8 +18,7 @@ public class ActivateGO_OnClick : MonoBehaviour {
 	
 	void OnDisable () {
 		if ( boton != null) {
-			// Clears every runtime listener on the button, not only OnClick.
-			boton.onClick.RemoveAllListeners ();
+			boton.onClick.RemoveListener (OnClick);
 		}
 	}
 	

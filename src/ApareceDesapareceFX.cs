@@ -51,6 +51,8 @@ public class ApareceDesapareceFX : MonoBehaviour {
 	}
 
 	void CerrarOnClick(GameObject sender) {
+		// One close at a time: the handler comes back with the next OnEnable.
+		UIEventListener.Get (cerrarGO).onClick -= CerrarOnClick;
 		StartCoroutine (Desaparece ());
 	}
 
@@ -63,7 +65,7 @@ public class ApareceDesapareceFX : MonoBehaviour {
 		if (miTW != null) {
 			miTW.enabled = false;
 		}
-		// Closing starts after cerrarDelay; clicks made during it start more closes.
+		// Closing starts after cerrarDelay.
 		miTW = TweenScale.Begin(ventanaGO, 0.2f, new Vector3(0,0,0));
 		miTW.from = new Vector3(1, 1, 1);
 		miTW.method = UITweener.Method.EaseOut;

@@ -111,6 +111,11 @@ public class ContarPuntuacionFX : MonoBehaviour {
 
 	}
 
+	// Turning the label off ends the count's coroutine before it reaches its own Stop.
+	void OnDisable () {
+		if (sonidoLoopQSM != "") {QSM.Stop(sonidoLoopQSM);}
+	}
+
 	/// <summary>
 	/// Only takes effect if called before the count starts, one frame after enabling.
 	/// </summary>

@@ -24,10 +24,10 @@ public class DedoMueve : MonoBehaviour {
 	public Vector3 hasta;
 
 	void Awake() {
-		// Computed once from the local position at Awake: a start of (0,0,0) with cuantoMover
-		// (10,0,0) gives hasta (10,0,0).
+		// Computed once at Awake from the local or world position, as posLocal says: a start of
+		// (0,0,0) with cuantoMover (10,0,0) gives hasta (10,0,0).
 		if (desdePosActual) {
-			desde = objetoAMoverT.localPosition;
+			desde = posLocal ? objetoAMoverT.localPosition : objetoAMoverT.position;
 			hasta = desde + cuantoMover;
 		}
 	}

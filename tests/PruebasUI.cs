@@ -61,6 +61,17 @@ public class PruebasUI : Entorno
         Assert.Equal(-100f, objetivo.transform.localPosition.x, 0.01f);
         Host.Espera(0.55f);
         Assert.False(objetivo.activeSelf);
+
+        // From where it stands: in the world, as posLocal is off.
+        DedoMueve vuelve = Con<DedoMueve>("Vuelve");
+        vuelve.objetoAMoverT = objetivo.transform;
+        vuelve.posLocal = false;
+        vuelve.cuantoMover = new Vector3(0, -200, 0);
+        vuelve.gameObject.SetActive(true);
+        Clic(vuelve);
+        Host.Espera(1.05f);
+        Assert.Equal(0f, objetivo.transform.position.x, 0.01f);
+        Assert.Equal(0f, objetivo.transform.position.y, 0.01f);
     }
 
     [Fact]
@@ -205,6 +216,13 @@ public class PruebasUI : Entorno
         Host.Espera(0.6f);
         Assert.Equal(final, cuenta.GetComponent<UILabel>().text);
         Assert.False(QSM.IsLoopPlaying("conteoPuntos"));
+        // Turned off mid-count, its looped sound stops with it.
+        cuenta.gameObject.SetActive(false);
+        cuenta.GetComponent<UILabel>().text = texto;
+        cuenta.gameObject.SetActive(true);
+        Host.Espera(0.7f);
+        cuenta.gameObject.SetActive(false);
+        Assert.False(QSM.IsLoopPlaying("conteoPuntos"));
     }
 
     [Fact]
@@ -215,11 +233,11 @@ public class PruebasUI : Entorno
         Transform t = panel.transform;
         for (int i = 0; i < 3; i++) { t = Objeto("Nivel" + i, t).transform; t.localPosition = new Vector3(10, 20, 0); }
         UIWidget widget = Con<UIWidget>("Widget", t);
-        widget.gameObject.AddComponent<AcoplaMisAnchorsAlParent_NGUI>();
+        widget.gameObject.AddComponent<AcoplaMisAnchorsAlParent_NGUI>().ejecutarloEn = UIRect.AnchorUpdate.OnUpdate;
         widget.gameObject.SetActive(true);
         Assert.Equal(new Vector2(720, 1280), widget.localSize);
         Assert.Equal(panel.transform.position, widget.transform.position);
-        Assert.Equal(UIRect.AnchorUpdate.OnStart, widget.updateAnchors);
+        Assert.Equal(UIRect.AnchorUpdate.OnUpdate, widget.updateAnchors);
 
         Transform sinPanel = Objeto("Raiz").transform;
         for (int i = 0; i < 4; i++) sinPanel = Objeto("Caja" + i, sinPanel).transform;
@@ -228,6 +246,11 @@ public class PruebasUI : Entorno
         suelto.gameObject.SetActive(true);
         Assert.Equal(new Vector2(100, 100), suelto.localSize);
         Assert.Null(suelto.leftAnchor.target);
+        // With no parent, or one parent and no panel, nothing is anchored either.
+        UIWidget sinPadre = Con<UIWidget>("SinPadre"), corto = Con<UIWidget>("Corto", Objeto("Caja").transform);
+        foreach (UIWidget w in new[] { sinPadre, corto }) { w.gameObject.AddComponent<AcoplaMisAnchorsAlParent_NGUI>(); w.gameObject.SetActive(true); }
+        Assert.Null(sinPadre.leftAnchor.target);
+        Assert.Null(corto.leftAnchor.target);
     }
 
     [Fact]

@@ -1,5 +1,5 @@
 // Stand-in for Unity's UI (UnityEngine.UI Button, Image, Slider) and UnityEngine.Events: listeners
-// added at run time, invoked on a click or on a change of value.
+// added and removed at run time, invoked on a click or on a change of value.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -13,6 +13,7 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> oyentes = new List<UnityAction>();
         public void AddListener(UnityAction a) => oyentes.Add(a);
+        public void RemoveListener(UnityAction a) => oyentes.Remove(a);
         public void RemoveAllListeners() => oyentes.Clear();
         public void Invoke() { foreach (UnityAction a in oyentes.ToArray()) a(); }
     }
