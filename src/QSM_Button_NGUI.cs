@@ -44,10 +44,10 @@ public class QSM_Button_NGUI : MonoBehaviour {
         if (duracion != 0) {
             // A click during a flash starts again from the button's own colour, not the mid-flash one.
             if (miTC != null && miTC.enabled) { miTC.enabled = false; miSP.color = toColor; }
-            // Near-white sprites flash brighter, so the change stays visible; all others flash
-            // darker.
+            // Near-white sprites cannot show a brighter flash, so they flash darker, as all others
+            // do.
             if (miSP.color.r > .95f && miSP.color.g > .95f & miSP.color.b > .95f) {
-				fromColor = new Color (miSP.color.r + claridad, miSP.color.g + claridad, miSP.color.b + claridad, 1);
+				fromColor = new Color (miSP.color.r - claridad, miSP.color.g - claridad, miSP.color.b - claridad, 1);
 				toColor = miSP.color;
 			} else {
 				fromColor = new Color (miSP.color.r - claridad, miSP.color.g - claridad, miSP.color.b - claridad, 1);

@@ -18,8 +18,7 @@ public class QSM_ChangeSong : MonoBehaviour {
 	//Desuscribe a los eventos
 	void OnDisable () {
 		if (boton != null) {
-			// This removes every listener on the button, not only OnClick.
-			boton.onClick.RemoveAllListeners ();
+			boton.onClick.RemoveListener (OnClick);
 		}
 	}
 

@@ -29,7 +29,7 @@ public class QSM_LoadScene : MonoBehaviour {
 	//Desuscribe a los eventos
 	void OnDisable () {
 		if (boton != null) {
-			boton.onClick.RemoveAllListeners ();
+			boton.onClick.RemoveListener (OnClick);
 		}
 	}
 

@@ -32,9 +32,7 @@ public class QSM_MusicOnOff : MonoBehaviour
 	
 	void OnDisable(){
 		if (boton != null){
-			// This clears every listener added from script on this button, not only OnClick.
-			// Listeners set in the inspector stay.
-			boton.onClick.RemoveAllListeners();
+			boton.onClick.RemoveListener(OnClick);
 		}
 	}
 	

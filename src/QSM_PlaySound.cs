@@ -42,7 +42,7 @@ public class QSM_PlaySound : MonoBehaviour
 	
 	void OnDisable(){
 		if (boton != null){
-			boton.onClick.RemoveAllListeners();
+			boton.onClick.RemoveListener(OnClick);
 		}
 	}
 	

@@ -33,7 +33,7 @@ public class QSM_PlaySoundByString : MonoBehaviour
 	
 	void OnDisable(){
 		if (boton != null){
-			boton.onClick.RemoveAllListeners();
+			boton.onClick.RemoveListener(OnClick);
 		}
 	}
 	

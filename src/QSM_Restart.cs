@@ -21,7 +21,7 @@ public class QSM_Restart : MonoBehaviour
 	
 	void OnDisable(){
 		if (boton != null){
-			boton.onClick.RemoveAllListeners();
+			boton.onClick.RemoveListener(OnClick);
 		}
 	}
 	

@@ -29,7 +29,7 @@ public class QSM_ScreenFade : MonoBehaviour
 	
 	void OnDisable(){
 		if (boton != null){
-			boton.onClick.RemoveAllListeners();
+			boton.onClick.RemoveListener(OnClick);
 		}
 	}
 	

@@ -52,8 +52,10 @@ public class QSM_ScreenFader : MonoBehaviour {
         }
 					
 		// Hide and Show los Gameobjects
-		foreach (GameObject hd in desactivados) hd.SetActive (false);
+		// Slots left empty in the inspector are skipped.
+		foreach (GameObject hd in desactivados) if (hd != null) hd.SetActive (false);
 		foreach (GameObject sh in activados) {
+			if (sh == null) continue;
 			// Deactivating first means objects that were already active still get OnDisable and
 			// OnEnable again.
 			sh.SetActive (false);

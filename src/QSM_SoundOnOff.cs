@@ -31,7 +31,7 @@ public class QSM_SoundOnOff : MonoBehaviour
 	
 	void OnDisable(){
 		if (boton != null){
-			boton.onClick.RemoveAllListeners();
+			boton.onClick.RemoveListener(OnClick);
 		}
 	}
 	

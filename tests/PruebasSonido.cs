@@ -366,6 +366,14 @@ public class PruebasSonido : Entorno
         boton.onClick.Invoke();
         alClic.SendMessage("OnClick");
         Assert.Equal(2, Veces("Suena mec"));
+        // Turned off and on, it takes off only its own click handler, not the game's.
+        int juego = 0;
+        boton.onClick.AddListener(() => juego++);
+        alClic.enabled = false;
+        alClic.enabled = true;
+        boton.onClick.Invoke();
+        Assert.Equal(1, juego);
+        Assert.Equal(3, Veces("Suena mec"));
 
         QSM_PlaySound alEmpezar = Con<QSM_PlaySound>("AlEmpezar");
         alEmpezar.autoPlay = QSM_PlaySound.AutoPlay.OnStart;
@@ -376,12 +384,16 @@ public class PruebasSonido : Entorno
         Assert.Contains("Suena botonGrande", salida.ToString());
 
         QSM_PlaySoundByString alActivar = Con<QSM_PlaySoundByString>("AlActivar");
+        Button botonActivar = alActivar.gameObject.AddComponent<Button>();
         alActivar.autoPlay = QSM_PlaySoundByString.AutoPlay.OnEnable;
         alActivar.soundName = "bubble";
         alActivar.gameObject.SetActive(true);
+        botonActivar.onClick.AddListener(() => juego++);
         alActivar.gameObject.SetActive(false);
         alActivar.gameObject.SetActive(true);
         Assert.Equal(2, Veces("Suena bubble"));
+        botonActivar.onClick.Invoke();
+        Assert.Equal(2, juego);
 
         PlaySound_Delayed tarde = Con<PlaySound_Delayed>("Tarde");
         tarde.delay = 0.5f;
@@ -433,6 +445,11 @@ public class PruebasSonido : Entorno
         Host.Espera(0.5f);
         Assert.Equal(new Color(0.5f, 0.5f, 0.5f, 1f), sprite.color);
         Assert.False(boton.GetComponent<TweenColor>().enabled);
+        // A white button flashes darker, as it cannot show brighter.
+        sprite.color = Color.white;
+        boton.SendMessage("OnClick");
+        Host.Cuadro(1f / 60f);
+        Assert.InRange(sprite.color.r, 0.85f, 0.95f);
     }
 
     [Fact]
@@ -535,7 +552,7 @@ public class PruebasSonido : Entorno
         GameObject sale = new GameObject("Sale"), entra = new GameObject("Entra");
         entra.SetActive(false);
         fundido.deactivate = new[] { sale };
-        fundido.activate = new[] { entra };
+        fundido.activate = new[] { null, entra };
         fundido.fadeColor = new Color32(255, 0, 0, 255);
         fundido.stillDuration = 0.3f;
         fundido.gameObject.SetActive(true);
