@@ -74,11 +74,11 @@ public class ContarPuntuacionFX : MonoBehaviour {
 
 		while (i < 1.0) {
 			if (numero == Numero._int) {
-				floatLerp = Mathf.Lerp ((float)numeroInicial_Int, (float)puntuacionFinal_Int, i);
+				floatLerp = Mathf.Lerp (numeroInicial_Int, puntuacionFinal_Int, i);
 			} else if (numero == Numero._float) {
 				floatLerp = Mathf.Lerp (numeroInicial_Float, puntuacionFinal_Float, i);
 			} else if (numero == Numero._long) {
-				floatLerp = Mathf.Lerp ((float)numeroInicial_Long, (float)puntuacionFinal_Long, i);
+				floatLerp = Mathf.Lerp (numeroInicial_Long, puntuacionFinal_Long, i);
 			}
 
 			// Throttles text updates independently of frame rate: 0.05 gives at most about 20

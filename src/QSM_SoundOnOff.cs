@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 // This script is used for a button into which you can put the image graphic for Sound ON.
 // It will change the graphic (it is assumed that it is an Image) that is on the same object as this
-// script a&nd whose graphic you set to what you want to show when the sound is on.
+// script and whose graphic you set to what you want to show when the sound is on.
 // This script tells the Quick Sounds Master Script when the sound is turned off, and vice-versa
 
 public class QSM_SoundOnOff : MonoBehaviour

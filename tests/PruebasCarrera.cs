@@ -222,7 +222,7 @@ public class PruebasCarrera : Entorno
         Host.Espera(0.6f);
         Assert.Equal(carrera.distanciaFinal.ToString("F2"), carrera.distanciaFinalL.text);
         Assert.Equal(10f, ConducirCoche.veloPlayer, 0.5f);
-        Assert.Equal((long)(int)(carrera.distanciaFinal * 100), PlayGamesPlatform.Instance.Marcadores["YOUR_LEADERBOARD_ID"]);
+        Assert.Equal((int)(carrera.distanciaFinal * 100), PlayGamesPlatform.Instance.Marcadores["YOUR_LEADERBOARD_ID"]);
 
         Host.Espera(0.3f);
         Partida.Clic("Lideres");
