@@ -9,8 +9,8 @@ public class IrAURLDelPackage : MonoBehaviour {
         if (!presionado)
             return;
 
-        string bundleID = "market://details?id=" + Application.identifier;
-        Application.OpenURL(bundleID);
-        Debug.Log("Iría a " + bundleID);
+        string url = "market://details?id=" + Application.identifier;
+        Application.OpenURL(url);
+        Debug.Log("Iría a " + url);
     }   
 }

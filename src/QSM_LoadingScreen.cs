@@ -42,13 +42,13 @@ public class QSM_LoadingScreen : MonoBehaviour {
 		screenAnchura = Screen.width;
 		// Both the image and the bar are sized from half the screen height, so on a 1080-high
 		// screen w = h = 540, the bar is 79 high and 432 wide.
-		int w = screenAltura / 2; 
-		int h = w;
-		alturaBarra = Mathf.FloorToInt (w / 6.8f);
-		anchuraBarra = Mathf.FloorToInt (h / 1.25f);
+		int h = screenAltura / 2; 
+		int w = h;
+		alturaBarra = Mathf.FloorToInt (h / 6.8f);
+		anchuraBarra = Mathf.FloorToInt (w / 1.25f);
 		// The loading image is a square centred on the screen, and the bar starts at the vertical
 		// centre, over the image's lower half.
-		loadingImageRect = new Rect (screenAnchura / 2 - h / 2, screenAltura / 2f - w / 2, h, w);
+		loadingImageRect = new Rect (screenAnchura / 2 - w / 2, screenAltura / 2f - h / 2, w, h);
 		loadingBarRect = new Rect (screenAnchura / 2 - anchuraBarra / 2, screenAltura / 2, anchuraBarra, alturaBarra);
 	}
 
