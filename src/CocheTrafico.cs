@@ -70,9 +70,9 @@ public class CocheTrafico : MonoBehaviour
 
             }
 
-            if (miY > 1500)
+            if (miY > CochesSpawner.spawnPosY)
             {
-                miY = 1500;
+                miY = CochesSpawner.spawnPosY;
             }
 
             miT.localPosition = new Vector3(miX, miY, 0);

@@ -19,10 +19,9 @@ public class DeactivateGO_OnStart : MonoBehaviour {
 	}
 	
 	void Inicio () {
-		GameObject g = gameObject;
 		// Acts only within 0.5 s of a scene load; later enables leave the object active.
-		if ( Time.timeSinceLevelLoad < 0.5 && g.activeInHierarchy ) {
-			g.SetActive ( false );
+		if ( Time.timeSinceLevelLoad < 0.5 && gameObject.activeInHierarchy ) {
+			gameObject.SetActive ( false );
 		}
 	}
 	

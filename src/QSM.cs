@@ -1137,7 +1137,7 @@ public class QSM : MonoBehaviour
 
         // Stays blocked until PlayOnce_IE removes the name after the given number of seconds;
         // further calls in that window are dropped silently.
-        if ((qsm.reproduciendoList.Contains(t)))
+        if (qsm.reproduciendoList.Contains(t))
         {
             return;
         }
