@@ -45,13 +45,13 @@ public class QSM_Populate_NGUIButtons : MonoBehaviour {
         bool primero = true;
         foreach (GameObject btnGO in buscaEntreLosGO) {
             float areaRT;
-            UISprite perfectRT = btnGO.GetComponent <UISprite>();
-            if (perfectRT != null) 
-                areaRT = perfectRT.localSize.x * perfectRT.localSize.y;
+            UISprite botonSP = btnGO.GetComponent <UISprite>();
+            if (botonSP != null) 
+                areaRT = botonSP.localSize.x * botonSP.localSize.y;
             else {
-                UI2DSprite perfectRT2 = btnGO.GetComponent <UI2DSprite>();
-                if (perfectRT2 != null) {
-                    areaRT = perfectRT2.localSize.x * perfectRT2.localSize.y;
+                UI2DSprite botonUI2DSprite = btnGO.GetComponent <UI2DSprite>();
+                if (botonUI2DSprite != null) {
+                    areaRT = botonUI2DSprite.localSize.x * botonUI2DSprite.localSize.y;
                 }
                 else continue;
             }
@@ -70,13 +70,13 @@ public class QSM_Populate_NGUIButtons : MonoBehaviour {
         // 2. buscamos el size de cada uno, y a los mayores de media (mitadDeAmbos) le añadimos el sonido!
         foreach (GameObject btnGO in buscaEntreLosGO) {
             float areaRT;
-            UISprite perfectRT = btnGO.GetComponent <UISprite>();
-            if (perfectRT != null) 
-                areaRT = perfectRT.localSize.x * perfectRT.localSize.y;
+            UISprite botonSP = btnGO.GetComponent <UISprite>();
+            if (botonSP != null) 
+                areaRT = botonSP.localSize.x * botonSP.localSize.y;
             else {
-                UI2DSprite perfectRT2 = btnGO.GetComponent <UI2DSprite>();
-                if (perfectRT2 != null) {
-                    areaRT = perfectRT2.localSize.x * perfectRT2.localSize.y;
+                UI2DSprite botonUI2DSprite = btnGO.GetComponent <UI2DSprite>();
+                if (botonUI2DSprite != null) {
+                    areaRT = botonUI2DSprite.localSize.x * botonUI2DSprite.localSize.y;
                 }
                 else continue;
             }
